@@ -1,0 +1,11 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty placeholder with no members.
+/// </summary>
+public class FileHelper
+{
+    public FileHelper()
+    {
+    }
+}

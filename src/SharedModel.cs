@@ -1,0 +1,10 @@
+using UnityEngine;
+using Assets.Scripts;
+
+/// <summary>
+/// Holds only a mute flag.
+/// </summary>
+public class SharedModel
+{
+    public bool AudioMute;   
+}
