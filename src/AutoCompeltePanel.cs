@@ -1,12 +1,8 @@
 using Language;
-using SimpleJSON;
 using Assets.Scripts;
 using Assets.Scripts.Data;
 using System.Security.Policy;
 using Assets.Scripts.Component.Page;
-using Assets.Scripts.Manager;
-using Assets.Scripts.Service;
-using Assets.Scripts.Utils;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.Purchasing;

@@ -70,7 +70,7 @@ public class Button_Drag : MonoBehaviour, IDragHandler, IEventSystemHandler, IPo
     {
         Vector3 localPos = worldPos - Config.CurrentScreenCenter;
 
-        if (DeviceChange.orientation <= ScreenOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)ScreenOrientation.PortraitUpsideDown)
         {
             localPos.x = localPos.x * 720 / Screen.width;
             height = Screen.height * 720f / Screen.width;

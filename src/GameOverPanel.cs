@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.Common;
 using Assets.Scripts.Component.Page;
 using Assets.Scripts.Data;
 using DG.Tweening;

@@ -1,5 +1,4 @@
 using Assets.Scripts;
-using Assets.Scripts.Common;
 using Assets.Scripts.Data;
 using Assets.Scripts.Util;
 using DG.Tweening;

@@ -48,7 +48,7 @@ public class IAPHelper : MonoBehaviour
 
         init = true;
 
-        // The products are built here but not used further within this method.
+        // The products are handed to IAPManager, which sets up the store with them.
         MarketProduct[] mps = new MarketProduct[GoodsIds.Length];
         for (int i = 0; i < mps.Length; i++)
         {
@@ -60,6 +60,10 @@ public class IAPHelper : MonoBehaviour
                 Type = ProductType.Subscription
             };
         }
+        IAPManager.Instance.Initialize(mps);
+        IAPManager.Instance.OnProcessPurchase += Instance_OnProcessPurchase;
+        IAPManager.Instance.OnPurchasingDisabled += Instance_OnPurchasingDisabled;
+        IAPManager.Instance.OnPurchaseFailed += Instance_OnPurchaseFailed;
 
 
     }

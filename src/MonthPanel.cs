@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Assets.Scripts;
-using Assets.Scripts.Common;
 using Assets.Scripts.Util;
 using DG.Tweening;
 using UnityEngine;

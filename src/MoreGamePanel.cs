@@ -1,9 +1,7 @@
 using UnityEngine;
 using DG.Tweening;
 using Assets.Scripts;
-using Assets.Scripts.Data.MoreGame;
 using UnityEngine.UI;
-using Data.MoreGame;
 using UnityEngine.SceneManagement;
 
 public class MoreGamePanel : MonoBehaviour

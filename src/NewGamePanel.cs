@@ -95,7 +95,7 @@ public class NewGamePanel : MonoBehaviour
 
         // Orientation values up to PortraitUpsideDown count as portrait; everything above,
         // including the landscape values, gets the swapped 1280x720 reference.
-        if (DeviceChange.orientation <= DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             thisCanvas.referenceResolution = new Vector2(720, 1280);
         }

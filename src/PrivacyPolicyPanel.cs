@@ -37,7 +37,7 @@ public class PrivacyPolicyPanel : MonoBehaviour
             UICanvasScaler = GetComponent<CanvasScaler>();
         }
 
-        if (DeviceChange.orientation <= DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
         }

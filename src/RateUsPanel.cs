@@ -79,7 +79,7 @@ public class RateUsPanel : MonoBehaviour
         Panel.gameObject.SetActive(false);
         LandscapePanelTransform.gameObject.SetActive(false);
 
-        if (DeviceChange.orientation <= DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             Panel.gameObject.SetActive(true);

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityUtilities;
 using Assets.Scripts.Data;
-using DarkTonic.MasterAudio;
 
 /// <summary>
 /// Wraps the Vungle SDK: registers its events and tracks whether an ad can be played.

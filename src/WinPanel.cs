@@ -342,7 +342,7 @@ public class WinPanel : MonoBehaviour
 
         // Relies on the ScreenOrientation enum order: values up to PortraitUpsideDown are
         // portrait.
-        if (DeviceChange.orientation <= ScreenOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)ScreenOrientation.PortraitUpsideDown)
         {
             PanelTransform.gameObject.SetActive(true);
             PariticeSystem.transform.localPosition = Vector3.zero;

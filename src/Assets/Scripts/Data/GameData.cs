@@ -221,7 +221,7 @@ namespace Assets.Scripts.Data
 
         [XmlElement]
         public string PokerCardsForRestartStringList;
-        [XmlElement]
+        [XmlArray]
         public List<List<PokerCardOptions>> PokerCardOptionsLists = new List<List<PokerCardOptions>>();
 
         [XmlElement]

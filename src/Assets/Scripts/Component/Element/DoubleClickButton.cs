@@ -40,9 +40,9 @@ namespace Assets.Scripts.Component.Element
         /// </summary>
         public void OnBtnClick()
         {
-            if (Assets.Scripts.Component.Element.MoreGamePanel.Instance != null)
+            if (MoreGamePanel.Instance != null)
             {
-                Assets.Scripts.Component.Element.MoreGamePanel.Instance.Hide();
+                MoreGamePanel.Instance.Hide();
             }
             if (clickReady == false)
             {

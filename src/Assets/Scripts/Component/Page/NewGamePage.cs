@@ -8,7 +8,7 @@ namespace Assets.Scripts.Component.Page
     using Assets.Scripts.Component.Effect;
     using Assets.Scripts.Component.Element;
     using Assets.Scripts.Data;
-    using Assets.Scripts.Language;
+    using Language;
     using Assets.Scripts.Util;
     using UnityEngine;
     using UnityEngine.UI;
@@ -767,7 +767,7 @@ namespace Assets.Scripts.Component.Page
                 // is skipped when ads are removed and on the first one-card game.
                 if (!PlayerData.Instance.RemvoeAd && PlayerData.Instance.OneCardPlayCounts != 1 && UnityEngine.Random.Range(0, 100) < 60)
                 {
-                    FBAdHelper.Instance.LoadAd(true);
+                    FBAdHelper.Instance.LoadAd(true, null);
                 }
 
                 GameRoot.Instance.PlayOneShot("deal");

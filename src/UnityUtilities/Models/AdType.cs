@@ -1,0 +1,9 @@
+namespace UnityUtilities.Models
+{
+    public enum AdType
+    {
+        Banner,
+        Fullscreen,
+        Video
+    }
+}
