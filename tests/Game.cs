@@ -31,6 +31,7 @@ public static class Game
     public static void NewProcess(bool keepData = false)
     {
         Engine.Reset();
+        Engine.Initialize();
         ForgetStatics();
         if (!keepData || DataPath == null)
         {
@@ -58,7 +59,8 @@ public static class Game
     }
 
     /// <summary>
-    /// Clears the singletons and lazily loaded data that a new process would not have.
+    /// Clears the singletons and lazily loaded data that a new process would not have, and runs
+    /// the static initializers again.
     /// </summary>
     private static void ForgetStatics()
     {
@@ -72,6 +74,10 @@ public static class Game
                 {
                     field.SetValue(null, t == typeof(bool) ? (object)false : null);
                 }
+            }
+            if (type.TypeInitializer != null)
+            {
+                type.TypeInitializer.Invoke(null, null);
             }
         }
     }

@@ -32,12 +32,18 @@ namespace UnityEngine
         // Runs the [RuntimeInitializeOnLoadMethod] methods once, then loads the first scene at once.
         public static void Boot(string firstScene)
         {
+            Initialize();
+            LoadSceneNow(firstScene);
+        }
+
+        // Runs the [RuntimeInitializeOnLoadMethod] methods, once per process.
+        public static void Initialize()
+        {
             if (!initialized)
             {
                 initialized = true;
                 RunInitializers();
             }
-            LoadSceneNow(firstScene);
         }
 
         static void RunInitializers()

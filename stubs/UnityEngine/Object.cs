@@ -267,16 +267,6 @@ namespace UnityEngine
             {
                 return ToRectTransform();
             }
-            foreach (RequireComponent req in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (Type need in new[] { req.m_Type0, req.m_Type1 })
-                {
-                    if (need != null && GetComponent(need) == null)
-                    {
-                        AddComponent(need);
-                    }
-                }
-            }
             Component c = Engine.CreateComponent(this, componentType);
             if (c is MonoBehaviour mb && IsLive && activeInHierarchy)
             {
@@ -540,24 +530,6 @@ namespace UnityEngine
         public static void print(object message)
         {
             Debug.Log(message);
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-        public Type m_Type1;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
-
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
         }
     }
 }
