@@ -177,7 +177,7 @@ public class DailyChallengePanel : MonoBehaviour
             tempCurrentCup.transform.SetParent(CurrentCup.transform.parent);
             tempCurrentCup.transform.position = CurrentCup.transform.position;
             tempCurrentCup.transform.localScale = CurrentCup.transform.localScale;
-            Destroy(tempCurrentCup, 2);
+            Destroy(tempCurrentCup.gameObject, 2);
             StartCupEffect();
         }
     }
@@ -280,7 +280,7 @@ public class DailyChallengePanel : MonoBehaviour
         }
         RefreshDayInfo(nowLastDate);
 
-        string monthKeyString = string.Format("{0}{1}", TimeManager.Init.Now().Year, showTime.Month);
+        string monthKeyString = string.Format("{0}{1}", showTime.Year, showTime.Month);
         if (!PlayerData.Instance.MonthDailyInfoDic.ContainsKey(monthKeyString))
         {
             PlayerData.Instance.MonthDailyInfoDic[monthKeyString] = 0;
@@ -446,9 +446,9 @@ public class DailyChallengePanel : MonoBehaviour
                 break;
 
             case 4:
-                // Same key format as InitCalendar (current year plus shown month), which has
+                // Same key format as InitCalendar (shown year plus shown month), which has
                 // already created this entry, so the lookup succeeds.
-                string monthKey = string.Format("{0}{1}", TimeManager.Init.Now().Year, ReferDateTime.Month);
+                string monthKey = string.Format("{0}{1}", ReferDateTime.Year, ReferDateTime.Month);
                 int nowCompleteNum = PlayerData.Instance.MonthDailyInfoDic[monthKey];
                 int daysInMonth = DateTime.DaysInMonth(TimeManager.Init.Now().Year, ReferDateTime.Month);
                 string cup1Text;

@@ -508,6 +508,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
                     GameData.Instance.scoreMode = CommonSetting.Instance.ScoreMode;
                     GameData.Instance.cardMode = CommonSetting.Instance.Draw3 ? 3 : 1;
                     GameData.Instance.UpLoadDraw3 = GameData.Instance.cardMode == 3;
+                    GameData.Instance.DailyChallenge = false;
                     GameData.Instance.Intial();
                     NewGamePage.Instance.StartGame();
 

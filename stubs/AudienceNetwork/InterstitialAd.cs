@@ -27,6 +27,7 @@ namespace AudienceNetwork
             {
                 if (InterstitialAdDidFailWithError != null)
                 {
+                    Debug.Log("Audience Network interstitial: No fill for placement " + placementId);
                     InterstitialAdDidFailWithError("No fill for placement " + placementId);
                 }
             });

@@ -35,6 +35,7 @@ namespace AudienceNetwork
             {
                 if (!disposed && NativeAdDidFailWithError != null)
                 {
+                    Debug.Log("Audience Network native ad: No fill for placement " + placementId);
                     NativeAdDidFailWithError("No fill for placement " + placementId);
                 }
             });

@@ -1,5 +1,6 @@
 // Stand-in for Google Mobile Ads' InterstitialAd: there is no ad network here, so every load answers "No fill" on a later frame.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -22,6 +23,7 @@ namespace GoogleMobileAds.Api
             {
                 if (!destroyed && OnAdFailedToLoad != null)
                 {
+                    Debug.Log("AdMob interstitial: No fill");
                     OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
                 }
             });

@@ -14,7 +14,7 @@ namespace UnityEngine
         static readonly Assembly Engine_ = typeof(Object).Assembly;
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, bool worldStays, bool hasPose, Vector3 position, Quaternion rotation)
+        internal static Object Clone(Object original, Transform parent, bool hasPose, Vector3 position, Quaternion rotation)
         {
             if (original == null)
             {
@@ -39,11 +39,6 @@ namespace UnityEngine
                 if (parent != null)
                 {
                     rt.SetParent(parent, false);
-                    if (worldStays)
-                    {
-                        rt.position = st.position;
-                        rt.rotation = st.rotation;
-                    }
                 }
                 else if (st.parentField != null)
                 {

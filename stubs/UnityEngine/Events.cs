@@ -24,11 +24,6 @@ namespace UnityEngine.Events
 
         internal List<PersistentCall> persistentCalls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount()
-        {
-            return persistentCalls.Count;
-        }
-
         internal void AddPersistent(Delegate call, object[] args)
         {
             if (call == null)

@@ -95,7 +95,8 @@ namespace UnityEngine
             }
         }
 
-        async void Send(byte[] postData, Dictionary<string, string> headers)
+        // A Task, not async void: the request runs on its own, outside the caller's context.
+        async System.Threading.Tasks.Task Send(byte[] postData, Dictionary<string, string> headers)
         {
             try
             {
@@ -155,16 +156,6 @@ namespace UnityEngine
         public string text
         {
             get { return done && body != null ? Encoding.UTF8.GetString(body) : ""; }
-        }
-
-        public Texture2D texture
-        {
-            get
-            {
-                Texture2D tex = new Texture2D(8, 8);
-                LoadImageIntoTexture(tex);
-                return tex;
-            }
         }
 
         public void LoadImageIntoTexture(Texture2D tex)

@@ -40,6 +40,7 @@ public static class Vungle
 
     public static bool isAdvertAvailable()
     {
+        Debug.Log("Vungle: no ad available");
         return false;
     }
 

@@ -57,6 +57,11 @@ namespace Assets.Scenes
             UnityEditor.Events.UnityEventTools.AddPersistentListener(bg.onClick, page.bgDoubleClickButton.OnBtnClick);
 
             Transform middle = UiBuilder.Node("Middle", ui.transform, 0, 0, 720, 1280).transform;
+            // Middle hangs from the top edge (NewGamePage.RemoveAd's anchoredPosition for it) and
+            // Bottom stands on the bottom edge, so both stay on screen in landscape.
+            RectTransform middleRect = middle.GetComponent<RectTransform>();
+            middleRect.anchorMin = middleRect.anchorMax = new Vector2(0.5f, 1);
+            middleRect.anchoredPosition = new Vector2(0, -640);
             page.dealcardbgground = new Button[7];
             for (int i = 0; i < 7; i++)
             {
@@ -90,7 +95,8 @@ namespace Assets.Scenes
             page.AnimationTransform = UiBuilder.Node("Animation", middle).transform;
 
             page.HintDescText = UiBuilder.Text("HintDesc", middle, 0, 200, "", 400, 40);
-            page.WinText = UiBuilder.Text("WinText", middle, 0, 0, "", 400, 80);
+            page.WinText = UiBuilder.Text("WinText", middle, 0, 0, "You Win!", 400, 80);
+            page.WinText.gameObject.SetActive(false);
 
             RectTransform top = UiBuilder.Node("Top", ui.transform, 0, 580, 720, 120).GetComponent<RectTransform>();
             page.ScoreDescTransform = UiBuilder.Text("Score", top, -298, 38, "Score").transform;
@@ -106,6 +112,9 @@ namespace Assets.Scenes
             page.maskForWin = UiBuilder.Image("maskForWin", ui.transform, 0, 0, 720, 1280);
 
             Transform bottom = UiBuilder.Node("Bottom", ui.transform, 0, -580, 720, 120).transform;
+            RectTransform bottomRect = bottom.GetComponent<RectTransform>();
+            bottomRect.anchorMin = bottomRect.anchorMax = new Vector2(0.5f, 0);
+            bottomRect.anchoredPosition = new Vector2(0, 60);
             UiBuilder.Button("btnSetting", bottom, -300, 0, page.OnSettingRelease);
             UiBuilder.Button("btnMoreGame", bottom, -180, 0, page.OnMoreGameRelease);
             UiBuilder.Button("btnDailyChallenge", bottom, -60, 0, page.OnChallengeRelease);

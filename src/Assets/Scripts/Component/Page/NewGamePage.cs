@@ -1511,7 +1511,7 @@ namespace Assets.Scripts.Component.Page
                         if (!this.DealCardsMoveInAllowState[sindex])
                             continue;
 
-                        float val = Mathf.Abs(targetX - (dealCardsPosition.x + dealcardAreaIntervalX * sindex));
+                        float val = Mathf.Abs(targetX - (sindex > 6 ? cardCollectionbgground[sindex - 7].transform.localPosition.x : dealCardsPosition.x + dealcardAreaIntervalX * sindex));
                         if (val < minval)
                         {
                             minIndex = sindex;
@@ -1536,7 +1536,7 @@ namespace Assets.Scripts.Component.Page
                     {
                         var toc = minIndex > 6 ? minIndex  - 7 : minIndex;
 
-                        var targetpos = dealCardsPosition.x + dealcardAreaIntervalX * toc;
+                        var targetpos = minIndex > 6 ? cardCollectionbgground[toc].transform.localPosition.x : dealCardsPosition.x + dealcardAreaIntervalX * toc;
 
                         // 如果x在一定范围内则认为是同一列
                         if (targetpos >= SelectedCardsList[0].mTransform.localPosition.x)
@@ -1577,8 +1577,8 @@ namespace Assets.Scripts.Component.Page
                     int startIndex = 7;
                     int endIndex = 11;
 
-                    // 横屏时收集区在左侧
-                    if (targetX <= -470)
+                    // 横屏时收集区在左侧 (on the right in left-hand mode)
+                    if (CommonSetting.Instance.LeftHand ? targetX >= 470 : targetX <= -470)
                     {
                         for (int cindex = startIndex; cindex < endIndex; cindex++)
                         {
@@ -2410,6 +2410,7 @@ namespace Assets.Scripts.Component.Page
                     stepaction.CardCount = 1;
 
                     poker.IsSelecting = false;
+                    poker.DragOrNot = false;
                     poker.CurrentDepth = 500;
                     poker.CardColumn = toColumn;
 
@@ -2440,6 +2441,7 @@ namespace Assets.Scripts.Component.Page
                 stepaction.CardCount = 1;
 
                 poker.IsSelecting = false;
+                poker.DragOrNot = false;
                 poker.CurrentDepth = 500;
                 poker.CardColumn = toColumn;
                 float len = 0.15f;
@@ -3003,10 +3005,15 @@ namespace Assets.Scripts.Component.Page
 
         /// <summary>
         /// The win test is thirteen cards on every foundation. It shows the win effects and returns
-        /// true.
+        /// true; once shown (GameOver), later checks of the won board only return true.
         /// </summary>
         public bool CheckIsWin()
         {
+            if (GameOver)
+            {
+                return true;
+            }
+
             if (CollectionCardsList_1.Count == 13 &&
                 CollectionCardsList_2.Count == 13 &&
                 CollectionCardsList_3.Count == 13 &&
@@ -5056,14 +5063,14 @@ namespace Assets.Scripts.Component.Page
                             // Tableau y is rebuilt from face states, not saved positions:
                             // face-down cards are 10 apart, and the first face-up card also uses
                             // 10. With 3 face-down cards, card 3 lands at y - 30 and card 4 at y -
-                            // 10 * 4 - 40 * 1 = y - 80.
+                            // 10 * 3 - 40 * 1 = y - 70.
                             if (tempInt01 <= 1)
                             {
                                 poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * j);
                             }
                             else
                             {
-                                poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * (tempInt02+1) - dealcardAreaIntervalY * (j-tempInt02));
+                                poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * tempInt02 - dealcardAreaIntervalY * (j-tempInt02));
                             }
                             
                             poker.CurentPosition = poker.TargetPosition;
@@ -5516,6 +5523,7 @@ namespace Assets.Scripts.Component.Page
                 else
                 {
                     GameData.Instance.state = GameState.Playing;
+                    StartCoroutine(DealCardDelayRotate());
                     if (maskForDealCard.enabled)
                     {
                         maskForDealCard.enabled = false;
