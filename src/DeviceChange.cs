@@ -85,25 +85,6 @@ public static class DeviceChange
         }
     }
 
-    private static void RaiseOrientationChange()
-    {
-        if (OnOrientationChange == null)
-        {
-            return;
-        }
-        foreach (Action handler in OnOrientationChange.GetInvocationList())
-        {
-            // A handler left behind by a destroyed panel or page is dropped, not called.
-            UnityEngine.Object owner = handler.Target as UnityEngine.Object;
-            if (handler.Target is UnityEngine.Object && owner == null)
-            {
-                OnOrientationChange -= handler;
-                continue;
-            }
-            handler();
-        }
-    }
-
     private class Watcher : MonoBehaviour
     {
         private void Update()
@@ -116,7 +97,10 @@ public static class DeviceChange
             if (current != orientation)
             {
                 orientation = current;
-                RaiseOrientationChange();
+                if (OnOrientationChange != null)
+                {
+                    OnOrientationChange();
+                }
             }
         }
     }

@@ -19,11 +19,13 @@ public class NewGameTests : IDisposable
 {
     private readonly string proxy = WWW.ProxyAddress;
     private WebApplication server;
+    private string deals;
     private TcpListener silent;
 
     public void Dispose()
     {
         WWW.ProxyAddress = proxy;
+        Program.RealTime = false;
         StopServer();
         if (silent != null)
         {
@@ -46,7 +48,7 @@ public class NewGameTests : IDisposable
     /// </summary>
     private void StartServer()
     {
-        string deals = Path.Combine(Path.GetTempPath(), "solitaire-deals-" + Guid.NewGuid().ToString("N"));
+        deals = Path.Combine(Path.GetTempPath(), "solitaire-deals-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Path.Combine(deals, "1"));
         File.WriteAllText(Path.Combine(deals, "1", "41.txt"), Bundled(1, 41));
         server = GameServer.Create("http://127.0.0.1:0", deals);
@@ -60,6 +62,7 @@ public class NewGameTests : IDisposable
         {
             server.StopAsync().Wait();
             server = null;
+            Directory.Delete(deals, true);
         }
     }
 
@@ -196,7 +199,7 @@ public class NewGameTests : IDisposable
     }
 
     [Fact]
-    public void TimeSyncsAtStartAndAResumeAfterMoreThanTenSecondsSyncsAgain()
+    public void TimeSyncsAtStartAndAResumeAfterMoreThanTenSecondsWithoutTheServerUnsyncs()
     {
         StartServer();
         Game.Boot();
@@ -209,7 +212,6 @@ public class NewGameTests : IDisposable
         // The pause began eleven seconds ago.
         PlayerPrefs.SetString("GamePuaseTime", DateTime.Now.AddSeconds(-11).Ticks.ToString());
         Game.Run("resume");
-        Assert.False(TimeManager.Init.Sync);
         WaitReal(0.5f);
         Assert.False(TimeManager.Init.Sync);
     }

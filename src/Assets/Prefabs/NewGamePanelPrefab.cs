@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.Events;
 
 namespace Assets.Prefabs
 {
@@ -28,7 +28,7 @@ namespace Assets.Prefabs
             ADFbNative native = nativeSlot.AddComponent<ADFbNative>();
             native.iconImage = UiBuilder.Image("Icon", nativeSlot.transform, -250, 0, 150, 150);
             native.title = UiBuilder.Text("Title", nativeSlot.transform, 20, 40, "", 360, 60);
-            native.callToActionButton = UiBuilder.Button("btnCallToAction", nativeSlot.transform, 60, -50, panel.OnNativeClick, 240, 70);
+            native.callToActionButton = UiBuilder.Button("btnCallToAction", nativeSlot.transform, 60, -50, (UnityAction)null, 240, 70);
             native.callToAction = UiBuilder.Text("Text", native.callToActionButton.transform, 0, 0, "", 240, 70);
             panel.Native = native;
 
