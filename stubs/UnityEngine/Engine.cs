@@ -5,8 +5,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Reflection.Metadata;
-using System.Reflection.PortableExecutable;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine
@@ -18,7 +16,7 @@ namespace UnityEngine
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly List<KeyValuePair<Object, double>> destroyQueue = new List<KeyValuePair<Object, double>>();
         static readonly List<GameObject> buildList = new List<GameObject>();
-        static readonly Dictionary<string, MethodInfo> methodCache = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
         internal static int buildDepth;
         internal static int assetDepth;
         static bool initialized;
@@ -89,41 +87,19 @@ namespace UnityEngine
         }
 
         // The game's assembly may not be loaded yet when the host only calls Boot: load the
-        // assemblies next to the program that reference this one.
+        // assemblies next to the program (RunInitializers keeps those that reference this one).
         static void LoadReferencingAssemblies()
         {
-            string us = typeof(Engine).Assembly.GetName().Name;
             HashSet<string> loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
             foreach (string file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
             {
-                string name = Path.GetFileNameWithoutExtension(file);
-                if (loaded.Contains(name))
+                if (loaded.Contains(Path.GetFileNameWithoutExtension(file)))
                 {
                     continue;
                 }
                 try
                 {
-                    bool refs = false;
-                    using (FileStream fs = File.OpenRead(file))
-                    using (PEReader pe = new PEReader(fs))
-                    {
-                        if (!pe.HasMetadata)
-                        {
-                            continue;
-                        }
-                        MetadataReader md = pe.GetMetadataReader();
-                        foreach (AssemblyReferenceHandle h in md.AssemblyReferences)
-                        {
-                            if (md.GetString(md.GetAssemblyReference(h).Name) == us)
-                            {
-                                refs = true;
-                            }
-                        }
-                    }
-                    if (refs)
-                    {
-                        Assembly.Load(AssemblyName.GetAssemblyName(file));
-                    }
+                    Assembly.Load(AssemblyName.GetAssemblyName(file));
                 }
                 catch (Exception)
                 {
@@ -416,7 +392,7 @@ namespace UnityEngine
         // The most-derived method of that name, any access level.
         internal static MethodInfo FindMethod(Type type, string name, Type[] args)
         {
-            string key = type.AssemblyQualifiedName + ":" + name + ":" + (args == null ? 0 : args.Length);
+            (Type, string, int) key = (type, name, args == null ? 0 : args.Length);
             if (methodCache.TryGetValue(key, out MethodInfo cached))
             {
                 return cached;
