@@ -13,7 +13,9 @@ namespace UnityUtilities
     {
         private static IAPManager _instance;
 
-        private StandInStore _store;
+        private bool _initializing;
+        private IStoreController _controller;
+        private IExtensionProvider _extensions;
 
         public event Action<PurchaseEventArgs> OnProcessPurchase;
         public event Action OnPurchasingDisabled;
@@ -32,30 +34,31 @@ namespace UnityUtilities
         }
 
         /// <summary>
-        /// Only the first call sets up the store. The store here is Google Play-like, so a product's
-        /// store id is its own id.
+        /// Only the first call sets up the store; the store answers on a later frame with
+        /// OnInitialized or OnInitializeFailed. A product's store id is its own id.
         /// </summary>
         public void Initialize(MarketProduct[] products)
         {
-            if (_store != null)
+            if (_initializing)
             {
                 return;
             }
-            ProductDefinition[] definitions = new ProductDefinition[products.Length];
-            for (int i = 0; i < products.Length; i++)
+            _initializing = true;
+            ConfigurationBuilder builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+            foreach (MarketProduct product in products)
             {
-                definitions[i] = new ProductDefinition(products[i].Id, products[i].Id, products[i].Type);
+                builder.AddProduct(product.Id, product.Type);
             }
-            _store = new StandInStore(definitions, this);
-            Debugger.Debug("IAPManager initialized.");
+            UnityPurchasing.Initialize(this, builder);
         }
 
         /// <summary>
-        /// Before Initialize there is no store, which is reported as purchasing disabled.
+        /// Until the store has answered OnInitialized there is no controller, which is reported as
+        /// purchasing disabled.
         /// </summary>
         public void Purchase(string id)
         {
-            if (_store == null)
+            if (_controller == null)
             {
                 if (OnPurchasingDisabled != null)
                 {
@@ -63,20 +66,33 @@ namespace UnityUtilities
                 }
                 return;
             }
-            _store.InitiatePurchase(id);
+            _controller.InitiatePurchase(id);
         }
 
         public Product[] GetProducts()
         {
-            return _store == null ? new Product[0] : _store.all;
+            return _controller == null ? new Product[0] : _controller.products.all;
         }
 
-        void IStoreListener.ProcessPurchase(PurchaseEventArgs e)
+        void IStoreListener.OnInitialized(IStoreController controller, IExtensionProvider extensions)
+        {
+            _controller = controller;
+            _extensions = extensions;
+            Debugger.Debug("IAPManager initialized.");
+        }
+
+        void IStoreListener.OnInitializeFailed(InitializationFailureReason error)
+        {
+            Debugger.Warn("IAPManager initialization failed: " + error);
+        }
+
+        PurchaseProcessingResult IStoreListener.ProcessPurchase(PurchaseEventArgs e)
         {
             if (OnProcessPurchase != null)
             {
                 OnProcessPurchase(e);
             }
+            return PurchaseProcessingResult.Complete;
         }
 
         void IStoreListener.OnPurchaseFailed(Product product, PurchaseFailureReason reason)

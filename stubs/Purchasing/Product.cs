@@ -1,4 +1,4 @@
-// Stand-in for Unity IAP's Product, ProductDefinition, ProductType, PurchaseEventArgs and PurchaseFailureReason (the Unity IAP package is not here).
+// Stand-in for Unity IAP's Product, ProductCollection, ProductDefinition, ProductType, PurchaseEventArgs, PurchaseProcessingResult, PurchaseFailureReason and InitializationFailureReason (the Unity IAP package is not here).
 namespace UnityEngine.Purchasing
 {
     public enum ProductType
@@ -10,16 +10,16 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, string storeSpecificId, ProductType type)
+        internal ProductDefinition(string id, string storeSpecificId, ProductType type)
         {
             this.id = id;
             this.storeSpecificId = storeSpecificId;
             this.type = type;
         }
 
-        public string id { get; private set; }
+        internal string id { get; private set; }
         public string storeSpecificId { get; private set; }
-        public ProductType type { get; private set; }
+        internal ProductType type { get; private set; }
     }
 
     public class Product
@@ -35,6 +35,16 @@ namespace UnityEngine.Purchasing
         /// The store's id of the last purchase of this product; null until one is paid.
         /// </summary>
         public string transactionID { get; internal set; }
+    }
+
+    public class ProductCollection
+    {
+        internal ProductCollection(Product[] all)
+        {
+            this.all = all;
+        }
+
+        public Product[] all { get; private set; }
     }
 
     public class PurchaseEventArgs
@@ -53,5 +63,15 @@ namespace UnityEngine.Purchasing
         ExistingPurchasePending,
         ProductUnavailable,
         PaymentDeclined
+    }
+
+    public enum PurchaseProcessingResult
+    {
+        Complete
+    }
+
+    public enum InitializationFailureReason
+    {
+        NoProductsAvailable
     }
 }
