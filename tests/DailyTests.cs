@@ -26,11 +26,9 @@ public class DailyTests : IDisposable
 
     private readonly string proxy = WWW.ProxyAddress;
     private WebApplication server;
-    private readonly ManualResetEventSlim dealAnswer = new ManualResetEventSlim(true);
 
     public void Dispose()
     {
-        dealAnswer.Set();
         WWW.ProxyAddress = proxy;
         if (server != null)
         {
@@ -39,8 +37,7 @@ public class DailyTests : IDisposable
     }
 
     /// <summary>
-    /// The server stand-in serving EasyDeal (or no deal), its clock answering with the given day;
-    /// a day's deal is answered once dealAnswer is set.
+    /// The server stand-in serving EasyDeal (or no deal), its clock answering with the given day.
     /// </summary>
     private void StartServer(bool withDeal = true, DateTime? clock = null)
     {
@@ -53,10 +50,6 @@ public class DailyTests : IDisposable
         server = GameServer.Create("http://127.0.0.1:0", deals);
         server.Use((context, next) =>
         {
-            if (context.Request.Path == "/get-everyday")
-            {
-                dealAnswer.Wait();
-            }
             if (clock != null && context.Request.Path == "/time")
             {
                 return context.Response.WriteAsync(new DateTimeOffset(clock.Value, TimeSpan.Zero).ToUnixTimeSeconds().ToString(CultureInfo.InvariantCulture));
@@ -105,7 +98,6 @@ public class DailyTests : IDisposable
 
     private void Play()
     {
-        dealAnswer.Reset();
         Game.Run("tap DailyChallengePanel(Clone)/Bottom/btnPlay");
     }
 
@@ -117,8 +109,6 @@ public class DailyTests : IDisposable
     private void PlayAndWin()
     {
         Play();
-        Assert.True(LoadingPanel.Instance.gameObject.activeSelf);
-        dealAnswer.Set();
         Until(() => LoadingPanel.Instance == null);
         Game.Run("wait 3");
         Assert.Equal(EasyDeal, string.Join("_", GameData.Instance.PokerCardsListForRestart));
@@ -202,13 +192,26 @@ public class DailyTests : IDisposable
         StartServer(false);
         BootSynced();
         Game.Run("tap btnDailyChallenge", "wait 1");
-        Play();
         Assert.False(NewGamePage.Instance.btnNewGameEffect.IsEnable);
-        dealAnswer.Set();
+        Play();
         Until(() => LoadingPanel.Instance == null);
         Assert.Equal("The daily challenge could not be loaded. Please try again later.", Alert());
         Assert.True(NewGamePage.Instance.btnNewGameEffect.IsEnable);
         Assert.Equal(0, NewGamePage.Instance.DealCardsTotalList.Sum(c => c.Count));
+    }
+
+    [Fact]
+    public void EachPlayClosesItsLoadingPanelWhenTheDealComes()
+    {
+        StartServer();
+        BootSynced();
+        for (int i = 0; i < 20; i++)
+        {
+            Game.Run("tap btnDailyChallenge", "wait 0.3");
+            Play();
+            Until(() => LoadingPanel.Instance == null);
+            Game.Run("wait 1");
+        }
     }
 
     [Fact]

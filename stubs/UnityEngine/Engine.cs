@@ -112,6 +112,7 @@ namespace UnityEngine
         {
             Input.BeginFrame();
             Time.Advance(deltaSeconds);
+            WWW.FrameStep();
             foreach (MonoBehaviour mb in behaviours.ToArray())
             {
                 if (!mb.started && mb.enableCalled && !mb.destroyed)

@@ -46,9 +46,11 @@ namespace UnityEngine
         static HttpClient client;
         static string clientProxy;
         static readonly object gate = new object();
+        static readonly List<WWW> pending = new List<WWW>();
 
         readonly CancellationTokenSource cancel = new CancellationTokenSource();
-        volatile bool done;
+        volatile bool answered; // set on the request's thread
+        bool done;              // set only at a frame step, as Unity updates a WWW between frames
         string errorText;
         byte[] body;
 
@@ -65,6 +67,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
+            pending.Add(this);
             Send(postData, headers);
         }
 
@@ -130,7 +133,18 @@ namespace UnityEngine
             {
                 errorText = e.Message;
             }
-            done = true;
+            answered = true;
+        }
+
+        // Called by the frame step before any script runs: requests answered since the last step
+        // become done, so a request is never done in the frame that made it.
+        internal static void FrameStep()
+        {
+            foreach (WWW w in pending.FindAll(w => w.answered))
+            {
+                w.done = true;
+                pending.Remove(w);
+            }
         }
 
         public override bool keepWaiting
