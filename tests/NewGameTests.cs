@@ -146,7 +146,7 @@ public class NewGameTests : IDisposable
         Game.Run("tap btnStartGame", "wait 1", "tap btnWinningDeal");
         WaitReal(1.5f);
         Assert.Equal(Bundled(1, 41), Deal());
-        Assert.Equal("42", GameData.Instance.WinningDealNumber);
+        Assert.Equal("0000000042", GameData.Instance.WinningDealNumber);
         Assert.True(GameData.Instance.WinningDeal);
         Assert.Equal(GameState.Playing, GameData.Instance.state);
     }

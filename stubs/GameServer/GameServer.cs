@@ -83,14 +83,14 @@ public static class GameServer
 
     /// <summary>
     /// {"name":"&lt;n&gt;.json","content":"&lt;deal&gt;"}, numbered as the game numbers its bundled
-    /// deals: file n is deal n + 1.
+    /// deals: file n is deal n + 1, in ten digits (file 74 is "0000000075.json").
     /// </summary>
     private static IResult Deal(string file)
     {
         int number = int.Parse(Path.GetFileNameWithoutExtension(file), CultureInfo.InvariantCulture) + 1;
         string json = JsonSerializer.Serialize(new Dictionary<string, string>
         {
-            { "name", number + ".json" },
+            { "name", number.ToString("D10", CultureInfo.InvariantCulture) + ".json" },
             { "content", File.ReadAllText(file).Trim() }
         });
         return Results.Text(json, "application/json");
