@@ -247,6 +247,19 @@ public class TableTests
     }
 
     [Fact]
+    public void AnAceOnAFoundationStaysThereAndScoresOnce()
+    {
+        Game.Boot();
+        Play(Deal(Moves, MovesStock));
+        Tap("Spade1", "Spade1", "Spade1");
+        Assert.Equal("Spade1", Names(Page.CollectionCardsTotalList[0]));
+        Assert.Equal(new Vector3(-300, 523), Find("Spade1").mTransform.localPosition);
+        Assert.Equal("10", Page.scoreValueNumber.text);
+        Tap("btnPopStep");
+        Assert.Equal("0", Page.scoreValueNumber.text);
+    }
+
+    [Fact]
     public void DragMovesACardOrARunAndAnIllegalDropSnapsBack()
     {
         Game.Boot();

@@ -1405,7 +1405,7 @@ namespace Assets.Scripts.Component.Page
             for (int j = 0; j < CollectionCardsTotalList.Count; j++)
             {
                 DealCardsMoveInAllowState[j + 7] = false;
-                if (j == selectColumn - 7)
+                if (selectColumn >= 7)
                 {
                     continue;
                 }
