@@ -159,8 +159,9 @@ public class NewGameTests : IDisposable
         NoServer(refused);
         Game.Boot();
         string first = Deal();
-        Game.Run("tap btnStartGame", "wait 1", "tap btnWinningDeal");
+        Game.Run("tap btnStartGame", "wait 1");
         float asked = Time.time;
+        Game.Run("tap btnWinningDeal");
         WaitFor(() => first != Deal());
         // A refused request deals at once; one that gets no answer waits for the one-second timeout.
         Assert.Equal(refused, Time.time - asked < 1);
