@@ -100,8 +100,9 @@ public class TimeManager : MonoBehaviour {
 
         foreach(KeyValuePair<string, int> value in PlayerData.Instance.MonthDailyInfoDic)
         {
-            // Month keys are matched by year prefix, so only months of the current year survive.
-            if(!value.Key.StartsWith(YearStr))
+            // Month keys are matched by year prefix, so only months of the current year and last
+            // month (in January, December of last year) survive, as the day records do.
+            if(!value.Key.StartsWith(YearStr) && value.Key != string.Format("{0}{1}", LastMonth.Year, LastMonth.Month))
             {
                 RemoveMonthKey.Add(value.Key);
             }

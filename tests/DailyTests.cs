@@ -187,6 +187,19 @@ public class DailyTests : IDisposable
     }
 
     [Fact]
+    public void InJanuaryDecembersCountIsKeptAcrossARestart()
+    {
+        StartServer(true, new DateTime(2027, 1, 15, 12, 0, 0));
+        BootSynced();
+        Game.Run("tap btnDailyChallenge", "wait 1", "tap btnLeft", "tap Day31");
+        PlayAndWin();
+        Game.Restart();
+        Until(() => TimeManager.Init.SyncComplete);
+        Game.Run("tap btnDailyChallenge", "wait 1", "tap btnLeft", "tap btnCup");
+        Assert.Equal("9 more days to win the Bronze Cup.\n19 more days to win the Silver Cup.\n30 more days to win the Gold Cup.", Alert());
+    }
+
+    [Fact]
     public void OnAServerErrorTheAlertShowsAndNewGamePulses()
     {
         StartServer(false);
