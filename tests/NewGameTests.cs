@@ -144,7 +144,8 @@ public class NewGameTests : IDisposable
         StartServer();
         Game.Boot();
         Game.Run("tap btnStartGame", "wait 1", "tap btnWinningDeal");
-        WaitReal(1.5f);
+        // An answer that comes just before the one-second timeout still takes 0.9 seconds to deal.
+        WaitReal(2.5f);
         Assert.Equal(Bundled(1, 41), Deal());
         Assert.Equal("0000000042", GameData.Instance.WinningDealNumber);
         Assert.True(GameData.Instance.WinningDeal);
