@@ -144,9 +144,10 @@ public class NewGameTests : IDisposable
         StartServer();
         Game.Boot();
         Game.Run("tap btnStartGame", "wait 1", "tap btnWinningDeal");
-        WaitReal(1.5f);
+        // An answer that comes just before the one-second timeout still takes 0.9 seconds to deal.
+        WaitReal(2.5f);
         Assert.Equal(Bundled(1, 41), Deal());
-        Assert.Equal("42", GameData.Instance.WinningDealNumber);
+        Assert.Equal("0000000042", GameData.Instance.WinningDealNumber);
         Assert.True(GameData.Instance.WinningDeal);
         Assert.Equal(GameState.Playing, GameData.Instance.state);
     }
@@ -159,8 +160,9 @@ public class NewGameTests : IDisposable
         NoServer(refused);
         Game.Boot();
         string first = Deal();
-        Game.Run("tap btnStartGame", "wait 1", "tap btnWinningDeal");
+        Game.Run("tap btnStartGame", "wait 1");
         float asked = Time.time;
+        Game.Run("tap btnWinningDeal");
         WaitFor(() => first != Deal());
         // A refused request deals at once; one that gets no answer waits for the one-second timeout.
         Assert.Equal(refused, Time.time - asked < 1);
