@@ -2,6 +2,7 @@
 // and takes the player's input, one command a line, from standard input.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -136,10 +137,12 @@ public static class Program
     }
 
     /// <summary>
-    /// The object a press on NAME reaches: the topmost active graphic inside it, as the event
-    /// system's raycast finds it.
+    /// The screen point where a finger presses NAME: the centre of its rect, else the point of
+    /// NAME (or of a graphic inside it, the topmost first) nearest that centre where the
+    /// topmost raycast target is NAME or inside it. Null, with a line that says why, where NAME
+    /// shows nowhere on the screen.
     /// </summary>
-    private static GameObject Target(string name)
+    private static Vector2? PressPoint(string name)
     {
         GameObject go = Engine.FindActive(name);
         if (go == null)
@@ -147,28 +150,77 @@ public static class Program
             Console.WriteLine("no active object: " + name);
             return null;
         }
-        Graphic top = go.GetComponentsInChildren<Graphic>().LastOrDefault(g => g.enabled && g.raycastTarget && g.gameObject.activeInHierarchy);
-        return top != null ? top.gameObject : go;
+        List<RectTransform> areas = new List<RectTransform>();
+        if (go.GetComponent<RectTransform>() != null) areas.Add(go.GetComponent<RectTransform>());
+        areas.AddRange(go.GetComponentsInChildren<Graphic>().Reverse().Where(g => g.enabled && g.raycastTarget).Select(g => g.rectTransform));
+        GameObject cover = null;
+        foreach (RectTransform area in areas.Distinct())
+        {
+            foreach (Vector2 point in Points(area))
+            {
+                GameObject top = TopAt(point);
+                if (top != null && top.transform.IsChildOf(go.transform)) return point;
+                if (cover == null) cover = top;
+            }
+        }
+        Console.WriteLine(cover != null ? name + " is covered by " + PathOf(cover) : name + " is not on the screen");
+        return null;
+    }
+
+    // Points of the rect on the screen, the centre first, then outwards.
+    private static IEnumerable<Vector2> Points(RectTransform area)
+    {
+        Rect rect = area.rect;
+        Vector3 scale = area.lossyScale;
+        int columns = Math.Clamp((int)(rect.width * Math.Abs(scale.x) / 4), 1, 40);
+        int rows = Math.Clamp((int)(rect.height * Math.Abs(scale.y) / 4), 1, 40);
+        List<Vector2> local = new List<Vector2> { rect.center };
+        for (int i = 0; i <= columns; i++)
+        {
+            for (int j = 0; j <= rows; j++)
+            {
+                local.Add(new Vector2(rect.xMin + rect.width * i / columns, rect.yMin + rect.height * j / rows));
+            }
+        }
+        return local.OrderBy(p => (p - rect.center).sqrMagnitude)
+            .Select(p => (Vector2)area.TransformPoint(new Vector3(p.x, p.y, 0)))
+            .Where(p => p.x >= 0 && p.x < Screen.width && p.y >= 0 && p.y < Screen.height);
+    }
+
+    private static GameObject TopAt(Vector2 point)
+    {
+        if (EventSystem.current == null) return null;
+        PointerEventData data = new PointerEventData(EventSystem.current);
+        data.position = point;
+        List<RaycastResult> results = new List<RaycastResult>();
+        EventSystem.current.RaycastAll(data, results);
+        return results.Count > 0 ? results[0].gameObject : null;
+    }
+
+    private static string PathOf(GameObject go)
+    {
+        string path = go.name;
+        for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+        return path;
     }
 
     private static void Tap(string name)
     {
-        GameObject target = Target(name);
-        if (target == null) return;
-        Vector2 position = target.transform.position;
-        EventSystem.SimulatePointerDown(target, position);
+        Vector2? point = PressPoint(name);
+        if (point == null) return;
+        EventSystem.SimulatePointerDown(point.Value);
         Frames(1);
-        EventSystem.SimulatePointerUp(position);
+        EventSystem.SimulatePointerUp(point.Value);
         Frames(1);
     }
 
     private static void Drag(string name, float x, float y)
     {
-        GameObject target = Target(name);
-        if (target == null) return;
-        Vector2 from = target.transform.position;
+        Vector2? point = PressPoint(name);
+        if (point == null) return;
+        Vector2 from = point.Value;
         Vector2 to = new Vector2(x, y);
-        EventSystem.SimulatePointerDown(target, from);
+        EventSystem.SimulatePointerDown(from);
         Frames(1);
         for (int i = 1; i <= 10; i++)
         {

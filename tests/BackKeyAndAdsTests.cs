@@ -132,8 +132,17 @@ public class BackKeyAndAdsTests
         Game.Run("tap btnMoreGame", "wait 1");
         AEAd[] games = MoreGameConfig.MoreGameAds;
         Assert.Equal(12, games.Length);
-        foreach (AEAd game in games)
+        // The row is wider than the screen: a drag to the left brings its last games into view,
+        // one to the right its first.
+        Assert.Contains("NinjaDozer is not on the screen", Log("tap NinjaDozer"));
+        Game.Run("drag Spider 40 145");
+        for (int i = 0; i < games.Length; i++)
         {
+            if (i == 7)
+            {
+                Game.Run("drag Spider 700 145");
+            }
+            AEAd game = games[(i + 5) % games.Length];
             Assert.Contains("OpenURL: " + game.LinkAndroid, Log("tap " + game.Name.Replace(" ", "")));
         }
         Game.Run("tap btnClose", "wait 1");

@@ -103,8 +103,8 @@ public class DailyTests : IDisposable
 
     /// <summary>
     /// Plays the chosen day from the open calendar and wins EasyDeal as a player would: a
-    /// double-tap on the table collects the columns, each stock card is drawn, and a second
-    /// double-tap collects the waste.
+    /// double-tap on the table collects the columns, each stock card is drawn, and, the
+    /// auto-complete prompt put off, a second double-tap collects the waste.
     /// </summary>
     private void PlayAndWin()
     {
@@ -122,7 +122,8 @@ public class DailyTests : IDisposable
                 Game.Run("tap " + suit + rank, "wait 0.3");
             }
         }
-        Game.Run("tap GameBg", "tap GameBg", "wait 12");
+        // All is face up and the stock empty: the player says later to the auto-complete prompt.
+        Game.Run("tap btnLater", "wait 0.5", "tap GameBg", "tap GameBg", "wait 12");
         Assert.NotNull(Engine.FindActive("DailyChallengeWinPanel(Clone)"));
     }
 
@@ -166,7 +167,7 @@ public class DailyTests : IDisposable
     }
 
     [Fact]
-    public void InJanuaryADayOfDecemberIsACatchUpCountedUnderItsOwnYear()
+    public void InJanuaryADayOfDecemberIsACatchUpCountedUnderItsOwnYearAndKeptAcrossARestart()
     {
         StartServer(true, new DateTime(2027, 1, 15, 12, 0, 0));
         BootSynced();
@@ -184,15 +185,8 @@ public class DailyTests : IDisposable
         Assert.True(Day(31).CompleteIcon2.gameObject.activeSelf);
         Game.Run("tap btnCup");
         Assert.Equal("9 more days to win the Bronze Cup.\n19 more days to win the Silver Cup.\n30 more days to win the Gold Cup.", Alert());
-    }
 
-    [Fact]
-    public void InJanuaryDecembersCountIsKeptAcrossARestart()
-    {
-        StartServer(true, new DateTime(2027, 1, 15, 12, 0, 0));
-        BootSynced();
-        Game.Run("tap btnDailyChallenge", "wait 1", "tap btnLeft", "tap Day31");
-        PlayAndWin();
+        // The time sync at the next start keeps last month's count.
         Game.Restart();
         Until(() => TimeManager.Init.SyncComplete);
         Game.Run("tap btnDailyChallenge", "wait 1", "tap btnLeft", "tap btnCup");

@@ -229,6 +229,17 @@ public class SettingsTests
     }
 
     [Fact]
+    public void InLandscapeTheSettingsPageScrollsToItsLowestOptionAndBackToItsClose()
+    {
+        Game.Boot();
+        Game.Run("rotate landscape", "wait 1", "tap btnSetting", "wait 1");
+        Assert.Contains("btnTerms is not on the screen", Logged("tap btnTerms"));
+        Assert.Contains("OpenURL: http://www.solitaire-app.example/terms-of-service.html", Logged("drag SettingPanel(Clone)/Panel 640 700", "tap btnTerms"));
+        Game.Run("drag SettingPanel(Clone)/Panel 640 20", "tap btnClose", "wait 1");
+        Assert.False(SettingPanel.Instance.gameObject.activeSelf);
+    }
+
+    [Fact]
     public void RotationLaysOutTheTableAndAnOpenPanelAfterADeal()
     {
         Game.Boot();
@@ -261,7 +272,7 @@ public class SettingsTests
         Game.Boot();
         Game.Run("tap btnSetting", "wait 1", "tap btnLandscape", "wait 1");
         Assert.Equal(new Vector3(-580, 550), At("Foundation0"));
-        Game.Run("tap btnClose", "wait 1");
+        Game.Run("back", "wait 1");
 
         Game.Restart();
         Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
@@ -285,7 +296,13 @@ public class SettingsTests
             Game.Run("rotate landscape", "wait 1");
         }
         Vector3 stock = At("Stock");
-        Game.Run("tap btnSetting", "wait 1", "tap btnLeftHand", "tap btnClose", "wait 1");
+        Game.Run("tap btnSetting", "wait 1", "tap btnLeftHand");
+        if (landscape)
+        {
+            // The page is taller than the screen: the player scrolls up to its close button.
+            Game.Run("drag SettingPanel(Clone)/Panel 640 20");
+        }
+        Game.Run("tap btnClose", "wait 1");
         Assert.Equal(-stock.x, At("Stock").x);
         Assert.Equal(landscape ? 580 : 300, At("Foundation0").x);
         foreach (string card in new[] { "Club3", "Club11", "Club5", "Heart9", "Club7", "Club8", "Spade6", "Club12", "Spade3", "Heart11", "Diamond2", "Spade12", "Spade7", "Spade1" })

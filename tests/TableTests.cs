@@ -133,7 +133,9 @@ public class TableTests
     {
         while (Page.washedCardsList.Count > 0)
         {
+            int left = Page.washedCardsList.Count;
             Tap(Page.washedCardsList.Last().name);
+            Assert.True(Page.washedCardsList.Count < left);
         }
     }
 
@@ -285,7 +287,7 @@ public class TableTests
 
         // A second finger taps the empty column while the king is held.
         PokerCard king = Find("Heart13");
-        EventSystem.SimulatePointerDown(king.CardBgTransform.gameObject, king.CardBgTransform.position);
+        EventSystem.SimulatePointerDown(king.CardBgTransform.position);
         Game.Run("wait 0.1");
         Page.dealcardbgground[0].onClick.Invoke();
         EventSystem.SimulatePointerUp(king.CardBgTransform.position);
@@ -324,6 +326,8 @@ public class TableTests
         Tap("Panel/btnAutoComplete");
         Game.Run("wait 6");
         Assert.All(Page.CollectionCardsTotalList, f => Assert.Equal(13, f.Count));
+        // The win's animation, then its panel, closed by the player.
+        Game.Run("wait 12", "tap WinPanel(Clone)/Panel/btnClose", "wait 1");
 
         Play(Deal(Collectable, CollectableStock));
         DrawAll();
@@ -486,6 +490,8 @@ public class TableTests
         Assert.Equal(deal, Board());
         Assert.Equal("0", Page.stepCountsNumber.text);
 
+        // The player waits for the deal to end.
+        Game.Run("wait 3");
         DrawAll();
         Tap("GameOverPanel(Clone)/Panel/btnNewGame");
         Game.Run("wait 1");

@@ -52,6 +52,8 @@ public class WinTests
         }
         PlayerPrefs.Save();
         Game.Boot(true);
+        // The resumed board offers auto-complete; the player says later.
+        Game.Run("tap btnLater", "wait 0.5");
     }
 
     private static int WinPanels()

@@ -96,7 +96,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public GameObject pointerPress;
         public GameObject pointerDrag;
-        public GameObject rawPointerPress;
 
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
@@ -152,14 +151,48 @@ namespace UnityEngine.EventSystems
         }
 
         /// <summary>
-        /// Presses the pointer at screenPos on target (the object the press hits).
+        /// The graphics of every active root canvas under the event's position, topmost first.
+        /// No canvas here sets a sorting order, so a root canvas later in the hierarchy draws on
+        /// top, and within a canvas the later graphic does.
         /// </summary>
-        public static void SimulatePointerDown(GameObject target, Vector2 screenPos)
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults)
+        {
+            raycastResults.Clear();
+            List<GameObject> roots = Engine.RootObjects();
+            for (int i = roots.Count - 1; i >= 0; i--)
+            {
+                UnityEngine.UI.GraphicRaycaster raycaster = roots[i].GetComponent<UnityEngine.UI.GraphicRaycaster>();
+                if (raycaster != null && raycaster.IsActive())
+                {
+                    raycaster.Raycast(eventData, raycastResults);
+                }
+            }
+        }
+
+        // The topmost raycast target at screenPos, as the input module finds it.
+        private static GameObject RaycastTop(Vector2 screenPos)
+        {
+            if (current == null)
+            {
+                return null;
+            }
+            PointerEventData data = new PointerEventData(current);
+            data.position = screenPos;
+            List<RaycastResult> results = new List<RaycastResult>();
+            current.RaycastAll(data, results);
+            return results.Count > 0 ? results[0].gameObject : null;
+        }
+
+        /// <summary>
+        /// Presses the pointer at screenPos; the press goes to the topmost raycast target there.
+        /// </summary>
+        public static void SimulatePointerDown(Vector2 screenPos)
         {
             if (pointer != null)
             {
                 SimulatePointerUp(pointer.position);
             }
+            GameObject target = RaycastTop(screenPos);
             Input.SimulateMouse(new Vector3(screenPos.x, screenPos.y, 0), true);
             PointerEventData data = new PointerEventData(current);
             data.position = screenPos;
@@ -167,7 +200,6 @@ namespace UnityEngine.EventSystems
             data.delta = Vector2.zero;
             data.eligibleForClick = true;
             data.button = PointerEventData.InputButton.Left;
-            data.rawPointerPress = target;
             pointer = data;
 
             GameObject pressed = ExecuteHierarchy<IPointerDownHandler>(target, h => h.OnPointerDown(data));
@@ -231,7 +263,7 @@ namespace UnityEngine.EventSystems
             data.delta = screenPos - data.position;
             data.position = screenPos;
             Execute<IPointerUpHandler>(data.pointerPress, h => h.OnPointerUp(data));
-            GameObject clickHandler = GetEventHandler<IPointerClickHandler>(data.rawPointerPress);
+            GameObject clickHandler = GetEventHandler<IPointerClickHandler>(RaycastTop(screenPos));
             if (data.eligibleForClick && clickHandler != null && clickHandler == data.pointerPress)
             {
                 Execute<IPointerClickHandler>(clickHandler, h => h.OnPointerClick(data));

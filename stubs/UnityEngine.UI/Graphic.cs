@@ -123,7 +123,9 @@ namespace UnityEngine.UI
 
         private static bool Contains(RectTransform rectTransform, Vector2 screenPoint)
         {
-            if (rectTransform == null)
+            // A rect scaled to nothing covers no point.
+            Vector3 scale = rectTransform != null ? rectTransform.lossyScale : Vector3.zero;
+            if (scale.x == 0 || scale.y == 0)
             {
                 return false;
             }

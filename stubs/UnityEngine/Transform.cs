@@ -115,6 +115,19 @@ namespace UnityEngine
             get { return children.Count; }
         }
 
+        // True for the transform itself and for any transform under it.
+        public bool IsChildOf(Transform parent)
+        {
+            for (Transform t = this; t != null; t = t.parentField)
+            {
+                if (t == parent)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         public Transform GetChild(int index)
         {
             if (index < 0 || index >= children.Count)

@@ -18,7 +18,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("AlertPanel");
             AlertPanel panel = root.AddComponent<AlertPanel>();
-            UiBuilder.Image("UIMask", root.transform, 0, 0, 720, 1280);
+            UiBuilder.Image("UIMask", root.transform, 0, 0, 1280, 1280);
             panel.PanelTransform = UiBuilder.Image("Panel", root.transform, 0, 0, 600, 360).transform;
             panel.TitleText = UiBuilder.Text("TitleText", panel.PanelTransform, 0, 60, "", 540, 160);
             UiBuilder.Button("btnOk", panel.PanelTransform, 0, -110, panel.OnClick, 0, 200, 80);

@@ -21,7 +21,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("CardBackPanel");
             CardBackPanel panel = root.AddComponent<CardBackPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Button("btnClose", p, 300, 580, panel.OnClick, -1, 80, 80);
 
             panel.CardBackList = new List<Transform>();

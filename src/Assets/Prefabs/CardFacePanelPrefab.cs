@@ -18,7 +18,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("CardFacePanel");
             CardFacePanel panel = root.AddComponent<CardFacePanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Button("btnClose", p, 300, 580, panel.OnClick, 0, 80, 80);
 
             Transform normal = UiBuilder.Button("btnNormalFace", p, -150, 0, panel.OnClick, 1, 220, 300).transform;

@@ -19,7 +19,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("GameOverPanel");
             GameOverPanel panel = root.AddComponent<GameOverPanel>();
-            UiBuilder.Image("UIMask", root.transform, 0, 0, 720, 1280);
+            UiBuilder.Image("UIMask", root.transform, 0, 0, 1280, 1280);
             Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 600, 480).transform;
             panel.ScaleEffect = p.gameObject.AddComponent<ScaleEffect>();
             UiBuilder.Text("Title", p, 0, 160, "No more moves", 540, 80);

@@ -18,7 +18,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("HelpPanel");
             HelpPanel panel = root.AddComponent<HelpPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Text("Content", p, 0, 0, "Tap a card to move it to the best place, or drag it. "
                 + "Double-tap a card to send it to its foundation; double-tap the table to collect every card that can go. "
                 + "Hint shows the possible moves, Undo takes a move back.", 640, 1000);

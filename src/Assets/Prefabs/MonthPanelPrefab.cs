@@ -34,17 +34,25 @@ namespace Assets.Prefabs
         private static Transform Layout(string name, Transform root, MonthPanel panel, float width, float height, out Text title, out Image icon, out Text monthTitle, out Image cup, out Text desc, out List<MonthItem> items)
         {
             Transform box = UiBuilder.Image(name, root, 0, 0, width, height).transform;
+            // Landscape has the heading on the left half and the months on the right, scrolled
+            // up and down where the four rows are taller than the screen.
+            bool landscape = width > height;
+            float x = landscape ? -330 : 0;
             float top = height / 2 - 60;
-            title = UiBuilder.Text("Title", box, 0, top, "Trophies", 300, 50);
-            icon = UiBuilder.Image("Icon", box, -200, top, 60, 60);
+            title = UiBuilder.Text("Title", box, x, top, "Trophies", 300, 50);
+            icon = UiBuilder.Image("Icon", box, x - 200, top, 60, 60);
             UiBuilder.Button("btnClose", box, -width / 2 + 50, top, panel.OnClick, 0, 80, 80);
-            UiBuilder.Button("btnHelp", box, width / 2 - 50, top, panel.OnClick, 1, 80, 80);
-            monthTitle = UiBuilder.Text("MonthTitle", box, 0, top - 100, "", 300, 50);
-            cup = UiBuilder.Image("Cup", box, -200, top - 180, 120, 120);
-            desc = UiBuilder.Text("Desc", box, 80, top - 180, "", 400, 100);
+            UiBuilder.Button("btnHelp", box, landscape ? -60 : width / 2 - 50, top, panel.OnClick, 1, 80, 80);
+            monthTitle = UiBuilder.Text("MonthTitle", box, x, top - 100, "", 300, 50);
+            cup = UiBuilder.Image("Cup", box, x - 200, top - 180, 120, 120);
+            desc = UiBuilder.Text("Desc", box, x + 80, top - 180, "", 400, 100);
 
             Sprite monthBg = Resources.Load<Sprite>("Textures/DailyChallenge/bg_month_green");
-            Transform months = UiBuilder.Node("Months", box, 0, -100, 640, 800).transform;
+            Transform months = UiBuilder.Node("Months", box, landscape ? 320 : 0, landscape ? 0 : -100, 640, 800).transform;
+            if (landscape)
+            {
+                UiBuilder.Scroll(box.gameObject, months, false);
+            }
             items = new List<MonthItem>();
             for (int month = 1; month <= 12; month++)
             {

@@ -5,7 +5,7 @@ namespace Assets.Prefabs
 {
     /// <summary>
     /// The new game menu: NewGamePanel and its CanvasScaler on the root, the mask, and the panel
-    /// (waiting below the screen at y -443, where Hide sends it) with the native ad slot and the
+    /// (waiting below the bottom edge at y -443, where Hide sends it) with the native ad slot and the
     /// buttons of OnClick: 0 close, 1 random deal, 2 replay, 3 winning deal, 4 daily challenge.
     /// </summary>
     public static class NewGamePanelPrefab
@@ -20,8 +20,12 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("NewGamePanel");
             NewGamePanel panel = root.AddComponent<NewGamePanel>();
-            panel.UIMask = UiBuilder.Image("UIMask", root.transform, 0, 0, 720, 1280).gameObject;
-            panel.PanelTransform = UiBuilder.Image("Panel", root.transform, 0, -443, 720, 620).transform;
+            panel.UIMask = UiBuilder.Image("UIMask", root.transform, 0, 0, 1280, 1280).gameObject;
+            // The panel's y is taken from the bottom edge, in either orientation.
+            RectTransform bottom = UiBuilder.Node("Bottom", root.transform, 0, 0, 720, 0).GetComponent<RectTransform>();
+            bottom.anchorMin = bottom.anchorMax = new Vector2(0.5f, 0);
+            bottom.anchoredPosition = Vector2.zero;
+            panel.PanelTransform = UiBuilder.Image("Panel", bottom, 0, -443, 720, 620).transform;
             Transform p = panel.PanelTransform;
 
             GameObject nativeSlot = UiBuilder.Image("NativeAd", p, 0, 170, 680, 200).gameObject;

@@ -18,7 +18,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("PrivacyPolicyPanel");
             PrivacyPolicyPanel panel = root.AddComponent<PrivacyPolicyPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Text("Content", p, 0, 0, "The game keeps your settings and statistics on this device. "
                 + "Its ad and analytics partners may collect device information to show and measure ads.", 640, 1000);
             UiBuilder.Button("btnClose", p, 300, 580, panel.OnClick, 0, 80, 80);

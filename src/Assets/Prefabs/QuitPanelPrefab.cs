@@ -3,7 +3,8 @@ using UnityEngine;
 namespace Assets.Prefabs
 {
     /// <summary>
-    /// The quit panel, placed under UIParent and stretched over it by Show: "loading",
+    /// The quit panel, placed under UIParent and stretched over it by Show, its backdrop taking
+    /// the presses meant for the table: "loading",
     /// and the two views waiting below at y -1000: "ad" (the native ad slot, ADFbNative) and
     /// "prize" (the promotion). OnClick: 0 close, 1 the promotion link, 2 quit.
     /// </summary>
@@ -17,7 +18,7 @@ namespace Assets.Prefabs
 
         private static GameObject Build()
         {
-            GameObject root = UiBuilder.Node("QuitPanel", null, 0, 0, 720, 1280);
+            GameObject root = UiBuilder.Image("QuitPanel", null, 0, 0, 720, 1280).gameObject;
             RectTransform rect = root.GetComponent<RectTransform>();
             rect.anchorMin = Vector2.zero;
             rect.anchorMax = Vector2.one;

@@ -18,7 +18,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("RulesPanel");
             RulesPanel panel = root.AddComponent<RulesPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Text("Content", p, 0, 0, "Build the four foundations up by suit from Ace to King. "
                 + "On the seven columns, build down in alternating colours; only a King goes to an empty column. "
                 + "Turn cards from the stock one or three at a time.", 640, 1000);

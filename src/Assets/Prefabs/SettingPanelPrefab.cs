@@ -22,7 +22,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("SettingPanel");
             SettingPanel panel = root.AddComponent<SettingPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
 
             UiBuilder.Button("btnClose", p, 300, 580, panel.OnClick, 0, 80, 80);
             UiBuilder.Button("btnStatistics", p, -200, 580, panel.OnClick, 1, 240, 80);

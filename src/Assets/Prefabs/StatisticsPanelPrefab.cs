@@ -20,7 +20,7 @@ namespace Assets.Prefabs
         {
             GameObject root = UiBuilder.Canvas("StatisticsPanel");
             StatisticsPanel panel = root.AddComponent<StatisticsPanel>();
-            Transform p = UiBuilder.Image("Panel", root.transform, 0, 0, 720, 1280).transform;
+            Transform p = UiBuilder.Page(root);
             UiBuilder.Button("btnClose", p, 300, 580, panel.OnClick, 0, 80, 80);
 
             Text[] one = Column("DrawOne", p, -180);
@@ -42,7 +42,7 @@ namespace Assets.Prefabs
 
             UiBuilder.Button("btnReset", p, 0, -450, panel.OnClick, 1, 240, 80);
 
-            panel.MessagePanelMask = UiBuilder.Image("MessageMask", root.transform, 0, 0, 720, 1280).gameObject;
+            panel.MessagePanelMask = UiBuilder.Image("MessageMask", root.transform, 0, 0, 1280, 1280).gameObject;
             panel.MessagePanelTransform = UiBuilder.Image("MessagePanel", root.transform, 0, 0, 600, 360).transform;
             UiBuilder.Button("btnConfirm", panel.MessagePanelTransform, -140, -110, panel.OnClick, 2, 200, 80);
             UiBuilder.Button("btnCancel", panel.MessagePanelTransform, 140, -110, panel.OnClick, 3, 200, 80);

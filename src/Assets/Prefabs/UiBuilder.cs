@@ -37,6 +37,30 @@ namespace Assets.Prefabs
             return go;
         }
 
+        /// <summary>
+        /// A panel's page, "Panel": it covers the screen in either orientation and is scrolled up
+        /// and down with the finger where it is taller than the screen (in landscape).
+        /// </summary>
+        public static Transform Page(GameObject root)
+        {
+            Transform page = Image("Panel", root.transform, 0, 0, 1280, 1280).transform;
+            Scroll(root, page, false);
+            return page;
+        }
+
+        /// <summary>
+        /// The viewport's child content scrolls along one axis where it is larger than the
+        /// viewport.
+        /// </summary>
+        public static ScrollRect Scroll(GameObject viewport, Transform content, bool horizontal)
+        {
+            ScrollRect scroll = viewport.AddComponent<ScrollRect>();
+            scroll.content = content.GetComponent<RectTransform>();
+            scroll.horizontal = horizontal;
+            scroll.vertical = !horizontal;
+            return scroll;
+        }
+
         public static Image Image(string name, Transform parent, float x = 0, float y = 0, float width = 100, float height = 100, Sprite sprite = null)
         {
             Image image = Node(name, parent, x, y, width, height).AddComponent<Image>();

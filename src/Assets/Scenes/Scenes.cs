@@ -51,7 +51,7 @@ namespace Assets.Scenes
             NewGamePage page = ui.AddComponent<NewGamePage>();
             page.UIParent = ui.transform;
 
-            page.GameBg = UiBuilder.Image("GameBg", ui.transform, 0, 0, 720, 1280);
+            page.GameBg = UiBuilder.Image("GameBg", ui.transform, 0, 0, 1280, 1280);
             Button bg = page.GameBg.gameObject.AddComponent<Button>();
             page.bgDoubleClickButton = page.GameBg.gameObject.AddComponent<DoubleClickButton>();
             UnityEditor.Events.UnityEventTools.AddPersistentListener(bg.onClick, page.bgDoubleClickButton.OnBtnClick);
@@ -106,10 +106,10 @@ namespace Assets.Scenes
             page.StepDescTransform = UiBuilder.Text("Moves", top, 193, 38, "Moves").transform;
             page.stepCountsNumber = UiBuilder.Text("MovesValue", page.StepDescTransform, 0, -40, "0");
 
-            page.maskForSelect = UiBuilder.Image("maskForSelect", ui.transform, 0, 0, 720, 1280);
-            page.maskForDealCard = UiBuilder.Image("maskForDealCard", ui.transform, 0, 0, 720, 1280);
-            page.maskForCheck = UiBuilder.Image("maskForCheck", ui.transform, 0, 0, 720, 1280);
-            page.maskForWin = UiBuilder.Image("maskForWin", ui.transform, 0, 0, 720, 1280);
+            page.maskForSelect = UiBuilder.Image("maskForSelect", ui.transform, 0, 0, 1280, 1280);
+            page.maskForDealCard = UiBuilder.Image("maskForDealCard", ui.transform, 0, 0, 1280, 1280);
+            page.maskForCheck = UiBuilder.Image("maskForCheck", ui.transform, 0, 0, 1280, 1280);
+            page.maskForWin = UiBuilder.Image("maskForWin", ui.transform, 0, 0, 1280, 1280);
 
             Transform bottom = UiBuilder.Node("Bottom", ui.transform, 0, -580, 720, 120).transform;
             RectTransform bottomRect = bottom.GetComponent<RectTransform>();
@@ -127,7 +127,7 @@ namespace Assets.Scenes
 
             GameObject autoPanel = UiBuilder.Node("AutoCompeltePanel", ui.transform, 0, 0, 720, 1280);
             AutoCompeltePanel auto = autoPanel.AddComponent<AutoCompeltePanel>();
-            auto.UIMask = UiBuilder.Image("UIMask", autoPanel.transform, 0, 0, 720, 1280).gameObject;
+            auto.UIMask = UiBuilder.Image("UIMask", autoPanel.transform, 0, 0, 1280, 1280).gameObject;
             auto.PanelTransform = UiBuilder.Image("Panel", autoPanel.transform, 0, -240, 720, 240).transform;
             UiBuilder.Text("Text", auto.PanelTransform, 0, 50, "Auto complete?", 400, 40);
             UiBuilder.Button("btnLater", auto.PanelTransform, -150, -40, auto.OnClick, 0, 200, 80);
