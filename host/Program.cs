@@ -154,8 +154,12 @@ public static class Program
         if (go.GetComponent<RectTransform>() != null) areas.Add(go.GetComponent<RectTransform>());
         areas.AddRange(go.GetComponentsInChildren<Graphic>().Reverse().Where(g => g.enabled && g.raycastTarget).Select(g => g.rectTransform));
         GameObject cover = null;
-        foreach (RectTransform area in areas.Distinct())
+        HashSet<string> tried = new HashSet<string>();
+        foreach (RectTransform area in areas)
         {
+            // Rects that lie on the same place of the screen (a stack of cards) are tried once.
+            Rect r = area.rect;
+            if (!tried.Add(area.TransformPoint(new Vector3(r.xMin, r.yMin, 0)) + " " + area.TransformPoint(new Vector3(r.xMax, r.yMax, 0)))) continue;
             foreach (Vector2 point in Points(area))
             {
                 GameObject top = TopAt(point);

@@ -76,6 +76,8 @@ public class NewGamePanel : MonoBehaviour
             Native.NativeFailed += NativeFailed;
         }
 
+        // A slide-out still running (a Show soon after Hide) would hide the panel at its end.
+        PanelTransform.DOKill();
         PanelTransform.DOLocalMoveY(305, 0.5f).SetEase(Ease.OutQuad).SetUpdate(true);
 
         // Picks the cross-promotion entry used if the native ad fails; Random.Range with int

@@ -97,6 +97,7 @@ public class BackKeyAndAdsTests
         Game.Restart();
         Game.Restart();
         Assert.True(Open("FullAdPanel(Clone)"));
+        Assert.Contains("WashCards is covered by FullAdPanel(Clone)/", Log("tap WashCards"));
         Assert.Contains("OpenURL: https://app.appsflyer.com/com.example.Spider", Log("tap btnPromotion", "wait 1"));
         Assert.True(PlayerData.Instance.SpiderShow);
         Assert.False(Open("FullAdPanel(Clone)"));

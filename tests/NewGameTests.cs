@@ -116,7 +116,8 @@ public class NewGameTests : IDisposable
         NewGamePage page = NewGamePage.Instance;
         Game.Run("tap WashCards", "wait 1");
         Assert.Equal(23, page.washedCardsList.Count);
-        Game.Run("tap btnStartGame", "wait 1", "tap btnReplay", "wait 3");
+        // The menu, closed and opened again while it slides out, stays up.
+        Game.Run("tap btnStartGame", "wait 1", "tap btnClose", "wait 0.3", "tap btnStartGame", "wait 1", "tap btnReplay", "wait 3");
         Assert.Equal(random, Deal());
         Assert.Equal(24, page.washedCardsList.Count);
         Assert.Equal(0, GameData.Instance.steps);

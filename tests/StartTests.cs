@@ -16,8 +16,17 @@ public class StartTests
     [Fact]
     public void FirstLaunchDealsTheFixedDealAndTheNextStartResumesIt()
     {
-        Game.Boot();
+        // The player turns the phone while the first deal flies: the screen turns when it ends.
+        Game.NewProcess();
+        Engine.Boot(Assets.Scenes.Scenes.First);
+        Game.Run("wait 0.5", "rotate landscape", "wait 4");
         NewGamePage page = NewGamePage.Instance;
+        for (int column = 0; column < 7; column++)
+        {
+            Vector3 slot = page.dealcardbgground[column].transform.localPosition;
+            Assert.Equal(new Vector3(slot.x, 550), page.DealCardsTotalList[column][0].transform.localPosition);
+            Assert.Equal(new Vector3(slot.x, 550 - 10 * column), page.DealCardsTotalList[column].Last().transform.localPosition);
+        }
         string[] deal = Resources.Load<TextAsset>("Data/1/74").text.Split('_');
         for (int column = 0; column < 7; column++)
         {

@@ -514,7 +514,8 @@ namespace Assets.Scripts.Component.Page
             {
                 DeviceChange.startCheck = true;
             }
-            DeviceChange.ScreenAutoRotateSetting(true);
+            // A deal under way (the first launch's) keeps the screen held until it ends.
+            DeviceChange.ScreenAutoRotateSetting(GameData.Instance.state != GameState.Start);
             DeviceChangeOnOnOrientationChange();
 
             yield return new WaitForSeconds(0.2f);
