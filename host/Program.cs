@@ -151,7 +151,8 @@ public static class Program
             return null;
         }
         List<RectTransform> areas = new List<RectTransform>();
-        if (go.GetComponent<RectTransform>() != null) areas.Add(go.GetComponent<RectTransform>());
+        RectTransform own = go.GetComponent<RectTransform>();
+        if (own != null) areas.Add(own);
         areas.AddRange(go.GetComponentsInChildren<Graphic>().Reverse().Where(g => g.enabled && g.raycastTarget).Select(g => g.rectTransform));
         GameObject cover = null;
         HashSet<string> tried = new HashSet<string>();
@@ -162,7 +163,7 @@ public static class Program
             if (!tried.Add(area.TransformPoint(new Vector3(r.xMin, r.yMin, 0)) + " " + area.TransformPoint(new Vector3(r.xMax, r.yMax, 0)))) continue;
             foreach (Vector2 point in Points(area))
             {
-                GameObject top = TopAt(point);
+                GameObject top = EventSystem.RaycastTop(point);
                 if (top != null && top.transform.IsChildOf(go.transform)) return point;
                 if (cover == null) cover = top;
             }
@@ -189,16 +190,6 @@ public static class Program
         return local.OrderBy(p => (p - rect.center).sqrMagnitude)
             .Select(p => (Vector2)area.TransformPoint(new Vector3(p.x, p.y, 0)))
             .Where(p => p.x >= 0 && p.x < Screen.width && p.y >= 0 && p.y < Screen.height);
-    }
-
-    private static GameObject TopAt(Vector2 point)
-    {
-        if (EventSystem.current == null) return null;
-        PointerEventData data = new PointerEventData(EventSystem.current);
-        data.position = point;
-        List<RaycastResult> results = new List<RaycastResult>();
-        EventSystem.current.RaycastAll(data, results);
-        return results.Count > 0 ? results[0].gameObject : null;
     }
 
     private static string PathOf(GameObject go)

@@ -169,8 +169,11 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        // The topmost raycast target at screenPos, as the input module finds it.
-        private static GameObject RaycastTop(Vector2 screenPos)
+        /// <summary>
+        /// The topmost raycast target at screenPos, as the input module finds it (what a press
+        /// there reaches; the host looks with it for a point of an object that shows).
+        /// </summary>
+        public static GameObject RaycastTop(Vector2 screenPos)
         {
             if (current == null)
             {
