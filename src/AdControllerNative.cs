@@ -143,6 +143,10 @@ public class AdControllerNative : MonoBehaviour {
             CoverBg2Transform.rotation = Quaternion.Euler(0, 0, 8);
         }
     }
+    void OnDestroy() {
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
+        BackKeyManager.Init.RescindDelegate(key);
+    }
     private void Update() {
         if (isstay) {
             // Waits 0.5 s at each end, then tweens to the mirrored x, so the title bounces between

@@ -13,9 +13,10 @@ public class DragCorrector : MonoBehaviour
 
     void Start()
     {
-        // Example: 6 * 420 dpi / 210 = 12 pixels. The integer division truncates, and a dpi of 0
-        // (unknown) gives a threshold of 0.
-        dragTH = baseTH * (int)Screen.dpi / basePPI;
+        // Example: 6 * 420 dpi / 210 = 12 pixels. The integer division truncates; a dpi of 0
+        // (unknown) is taken as basePPI.
+        float dpi = Screen.dpi > 0 ? Screen.dpi : basePPI;
+        dragTH = baseTH * (int)dpi / basePPI;
 
         UnityEngine.EventSystems.EventSystem eventSystem = GetComponent<UnityEngine.EventSystems.EventSystem>();
         if (eventSystem)

@@ -47,13 +47,17 @@ public class FBAdHelper : MonoBehaviour
 
 
     /// <summary>
-    /// Each call builds a new ad and overwrites the pending callback. With autoShow set, the ad is
+    /// Each call disposes the last ad, builds a new one and overwrites the pending callback. With autoShow set, the ad is
     /// shown on the first frame after it loads.
     /// </summary>
     public void LoadAd(bool autoShow, Action<bool> callback)
     {
         fullId = "YOUR_FB_INTERSTITIAL_PLACEMENT_ID";
 
+        if (FullAd != null)
+        {
+            FullAd.Dispose();
+        }
         FullAd = new InterstitialAd(fullId);
         FullAd.Register(gameObject);
 

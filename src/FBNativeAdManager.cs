@@ -73,6 +73,7 @@ public class FBNativeAdManager : MonoBehaviour
             return;
         }
 
+        NextMenuNativeAd.Dispose();
         NextMenuNativeAd = null;
         // A single retry 30 seconds later; the countdown is handled in Update.
         MenuNativeAdNextLoadDelay = 30f;

@@ -91,10 +91,12 @@ public class FullAdPanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The back key is released in OnDestroy, so it is freed however the object is destroyed.
+    /// The back key and the orientation listener are released in OnDestroy, so they are freed
+    /// however the object is destroyed.
     /// </summary>
     void OnDestroy()
     {
         BackKeyManager.Init.RescindDelegate("FullAdPanel");
+        DeviceChange.OnOrientationChange -= DeviceChangeOnOnOrientationChange;
     }
 }

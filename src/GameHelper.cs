@@ -216,8 +216,10 @@ public class GameHelper
     //MD5加密
     public byte[] GetMD5(byte[] bytesToSave)
     {
-        MD5 md5 = MD5.Create();
-        return md5.ComputeHash(bytesToSave);
+        using (MD5 md5 = MD5.Create())
+        {
+            return md5.ComputeHash(bytesToSave);
+        }
     }
 
 

@@ -122,6 +122,8 @@ public class QuitPanel : MonoBehaviour
     void OnDestroy()
     {
         BackKeyManager.Init.RescindDelegate("QuitPanel");
+        FBAdNative.NativeSuccessed = null;
+        FBAdNative.NativeFailed = null;
     }
 
     void Update()
@@ -138,6 +140,8 @@ public class QuitPanel : MonoBehaviour
             // it fires only once.
             if (requestDelay < 0)
             {
+                // A reply that comes after this is dropped, so the prize view stays alone.
+                FBAdNative.NativeSuccessed = null;
                 NativeFailed(NativeType.Facebook, String.Empty);
             }
         }

@@ -45,6 +45,7 @@ public class TimeManager : MonoBehaviour {
         startSync = true;
         syncWaitTime = 0;
         Sync = false;
+        SyncComplete = false;
         // The Update watchdog and the coroutine can both call TimeSynComplete; whichever comes
         // first sets SyncComplete, so the watchdog stops counting.
         StartCoroutine(TimeSynCoroutine(TimeSynComplete));
@@ -119,13 +120,14 @@ public class TimeManager : MonoBehaviour {
         yield return www;
         if(string.IsNullOrEmpty(www.error))
         {
-            // The server body is read as whole seconds since 1970-01-01; anything that fails to
-            // parse goes through the failure path.
-            var dateTime = new DateTime(1970, 1, 1);
+            // The server body is read as whole seconds since 1970-01-01 UTC and turned into local
+            // time, as DateTime.Now gives it; anything that fails to parse goes through the failure
+            // path.
+            var dateTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             try
             {
                 var serverTimestamp = long.Parse(www.text);
-                dateTime = dateTime.AddSeconds(serverTimestamp);
+                dateTime = dateTime.AddSeconds(serverTimestamp).ToLocalTime();
                 // Records the real time at receipt so that Now() can add the seconds elapsed since
                 // then.
                 baseRealTime = Time.realtimeSinceStartup;

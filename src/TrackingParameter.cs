@@ -18,7 +18,7 @@ public class TrackingParameter
 
     public override string ToString()
     {
-        return String.Format("{0}={1}", (Name == null ? string.Empty : Uri.EscapeUriString(Name)), (Value == null ? string.Empty : Uri.EscapeUriString(Value)));
+        return String.Format("{0}={1}", (Name == null ? string.Empty : Uri.EscapeDataString(Name)), (Value == null ? string.Empty : Uri.EscapeDataString(Value)));
     }
 
     /// <summary>

@@ -181,6 +181,16 @@ public class BackKeyAndAdsTests
         InOrder(log, "No fill for placement YOUR_FB_NATIVE_WIN_PLACEMENT_ID", "AdManager request fullscreen.", "AdMob interstitial: No fill");
         Assert.False(Open("AdControllerNative(Clone)"));
         Assert.False(AdManager.Instance.IsFullVisible);
+
+        // A banner asked for again before the last one answered: the last one is destroyed and
+        // answers no more.
+        log = Log(() =>
+        {
+            ADController.Init.LoadLevelCheck(true);
+            ADController.Init.LoadLevelCheck(true);
+            Game.Run("wait 1");
+        });
+        Assert.Single(log.Split('\n'), line => line.Contains("AdManager banner load failed."));
     }
 
     [Fact]

@@ -204,11 +204,23 @@ public class NewGameTests : IDisposable
     [Fact]
     public void TimeSyncsAtStartAndAResumeAfterMoreThanTenSecondsWithoutTheServerUnsyncs()
     {
-        StartServer();
-        Game.Boot();
-        WaitFor(() => TimeManager.Init.Sync);
-        Assert.True(TimeManager.Init.Sync);
-        Assert.InRange((TimeManager.Init.Now() - DateTime.UtcNow).TotalSeconds, -3, 3);
+        // The phone's clock is nine hours ahead of UTC: the synced time is its local time.
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "Etc/GMT-9");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            StartServer();
+            Game.Boot();
+            WaitFor(() => TimeManager.Init.Sync);
+            Assert.True(TimeManager.Init.Sync);
+            Assert.InRange((TimeManager.Init.Now() - DateTime.Now).TotalSeconds, -3, 3);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
 
         StopServer();
         Game.Run("pause");

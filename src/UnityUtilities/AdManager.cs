@@ -116,13 +116,16 @@ namespace UnityUtilities {
         }
 
         /// <summary>
-        /// Each request drops the current banner and builds a new one, so a new load is always
-        /// issued. _bannerVisible decides whether it shows once loaded.
+        /// Each request destroys the current banner, with its events and flags, and builds a new
+        /// one, so a new load is always issued. _bannerVisible decides whether it shows once loaded.
         /// </summary>
         public void RequestBanner(AdProviderName provider, AdPosition position) {
             if (_currentBanner != null) {
                 _currentBanner.Hide();
+                UnSubscribeEvents(_currentBanner);
                 _currentBanner = null;
+                _bannerLoaded = false;
+                _bannerShown = false;
             }
             this.lastPos = position;
             switch (provider) {

@@ -4,9 +4,10 @@ using UnityEngine;
 
 namespace AudienceNetwork
 {
-    public class InterstitialAd
+    public class InterstitialAd : IDisposable
     {
         private readonly string placementId;
+        private bool disposed;
 
         public Action InterstitialAdDidLoad;
         public Action<string> InterstitialAdDidFailWithError;
@@ -25,7 +26,7 @@ namespace AudienceNetwork
         {
             SdkReply.Later(() =>
             {
-                if (InterstitialAdDidFailWithError != null)
+                if (!disposed && InterstitialAdDidFailWithError != null)
                 {
                     Debug.Log("Audience Network interstitial: No fill for placement " + placementId);
                     InterstitialAdDidFailWithError("No fill for placement " + placementId);
@@ -39,6 +40,14 @@ namespace AudienceNetwork
         public bool Show()
         {
             return false;
+        }
+
+        /// <summary>
+        /// A disposed ad reports nothing more.
+        /// </summary>
+        public void Dispose()
+        {
+            disposed = true;
         }
     }
 }

@@ -5,7 +5,7 @@ namespace UnityUtilities.Android
 {
     /// <summary>
     /// Static wrapper around the native badge class. Only the first StartService call that finds an
-    /// activity sets it up.
+    /// activity and starts the service sets it up.
     /// </summary>
     public class AndroidBadge
     {
@@ -33,13 +33,14 @@ namespace UnityUtilities.Android
                 }
                 try
                 {
-                    // The class is cached before the call, so if startService throws, the wrapper
-                    // still counts as initialized.
+                    // The class is cached before the call; if startService throws, it is dropped
+                    // again, so a later call tries anew.
                     _androidBadgeMainClass = new AndroidJavaClass("com.unityutilites.badge.Main");
                     _androidBadgeMainClass.CallStatic("startService", _activityContext, interval);
                 }
                 catch (Exception e)
                 {
+                    _androidBadgeMainClass = null;
                     Debugger.Error(e.Message);
                 }
             }
@@ -80,6 +81,7 @@ namespace UnityUtilities.Android
                 }
                 catch (Exception e)
                 {
+                    _androidBadgeMainClass = null;
                     Debugger.Error(e.Message);
                 }
             }

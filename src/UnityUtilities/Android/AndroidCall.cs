@@ -17,7 +17,7 @@ namespace UnityUtilities.Android
         public static ReturnType JavaCall<ReturnType>(string className, string objectName, string methodName, params object[] args)
         {
             // 编辑器中无法调用，加判断，以免报错
-            if (Application.platform == RuntimePlatform.WindowsEditor) return default(ReturnType);
+            if (Application.isEditor) return default(ReturnType);
 
             // Gets a static field of the class, then calls an instance method on it. Both Java
             // references are released when the call ends.
@@ -48,7 +48,7 @@ namespace UnityUtilities.Android
         public static void JavaCall(string className, string objectName, string methodName, params object[] args)
         {
             // 编辑器中无法调用，加判断，以免报错
-            if (Application.platform == RuntimePlatform.WindowsEditor) return;
+            if (Application.isEditor) return;
 
             // Same lookup as the generic overload but discards any result.
             using (AndroidJavaClass jc = new AndroidJavaClass(className))
@@ -95,7 +95,7 @@ namespace UnityUtilities.Android
         public static ReturnType JavaStaticCall<ReturnType>(string className, string methodName, params object[] args)
         {
             // 编辑器中无法调用，加判断，以免报错
-            if (Application.platform == RuntimePlatform.WindowsEditor) return default(ReturnType);
+            if (Application.isEditor) return default(ReturnType);
 
             // The editor check only skips the Windows editor. On other non-Android platforms,
             // creating the AndroidJavaClass fails.
@@ -113,7 +113,7 @@ namespace UnityUtilities.Android
         public static void JavaStaticCall(string className, string methodName, params object[] args)
         {
             // 编辑器中无法调用，加判断，以免报错
-            if (Application.platform == RuntimePlatform.WindowsEditor) return;
+            if (Application.isEditor) return;
 
             using (AndroidJavaClass jc = new AndroidJavaClass(className))
             {

@@ -1,5 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Xml;
@@ -104,6 +108,7 @@ namespace Assets.Game.Util
                 else
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new ExpectedTypesBinder(t);
                     using (FileStream file = new FileStream(path, FileMode.Open, FileAccess.Read))
                     {
                         o = bf.Deserialize(file);
@@ -177,6 +182,55 @@ namespace Assets.Game.Util
         public static object BinaryDeserialize(Type t, string path)
         {
             return Deserialize(t, path, true);
+        }
+
+        /// <summary>
+        /// Lets a binary file build only the type asked for and the types its fields are made of,
+        /// so a changed file cannot make the formatter create any other object.
+        /// </summary>
+        private class ExpectedTypesBinder : SerializationBinder
+        {
+            private readonly HashSet<Type> allowed = new HashSet<Type>();
+
+            public ExpectedTypesBinder(Type t)
+            {
+                Allow(t);
+            }
+
+            private void Allow(Type t)
+            {
+                if (t == null || !allowed.Add(t))
+                {
+                    return;
+                }
+                Allow(t.BaseType);
+                Allow(t.GetElementType());
+                foreach (Type argument in t.GetGenericArguments())
+                {
+                    Allow(argument);
+                }
+                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    Allow(field.FieldType);
+                }
+                // A dictionary writes its pairs in place of its fields.
+                if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Dictionary<,>))
+                {
+                    Allow(typeof(KeyValuePair<,>).MakeGenericType(t.GetGenericArguments()).MakeArrayType());
+                }
+            }
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(string.Format("{0}, {1}", typeName, assemblyName));
+                // A field of a generic interface (a dictionary's comparer) takes a type that
+                // implements it.
+                if (type == null || !(allowed.Contains(type) || allowed.Any(a => a.IsInterface && a.IsGenericType && a.IsAssignableFrom(type))))
+                {
+                    throw new SerializationException(string.Format("{0} is not expected here", typeName));
+                }
+                return type;
+            }
         }
     }
 }

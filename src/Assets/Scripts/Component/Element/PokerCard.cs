@@ -392,6 +392,8 @@ namespace Assets.Scripts.Component.Element
             }
             else
             {
+                // Ends a running enlarge first, so it cannot overwrite the reset scale.
+                mTransform.DOKill(true);
                 mTransform.localScale = GameConfig.CardCommonScale;
             }
         }

@@ -252,7 +252,7 @@ namespace Assets.Scripts.Component.Element
                         int collectionCardsNub = To - 7;
                         PokerCard tempPoker = NewGamePage.Instance.CollectionCardsTotalList[collectionCardsNub][NewGamePage.Instance.CollectionCardsTotalList[collectionCardsNub].Count - 1];
                         tempPoker.CardColumn = -1;
-                        tempPosition = NewGamePage.Instance.openCardPos;
+                        tempPosition = NewGamePage.Instance.openCardPos - new Vector3(NewGamePage.Instance.opencardAreaIntervalX, 0);
                         tempPoker.SetParent(NewGamePage.Instance.OpenListStorageTransform, SiblingSite.NotSite);
                         NewGamePage.Instance.OpenCardsList.Add(tempPoker);
                         NewGamePage.Instance.CollectionCardsTotalList[collectionCardsNub].RemoveAt(NewGamePage.Instance.CollectionCardsTotalList[collectionCardsNub].Count - 1);
@@ -408,6 +408,7 @@ namespace Assets.Scripts.Component.Element
                         NewGamePage.Instance.CollectionCardsTotalList[sourceCollectionCardsNub].Add(tempPoker);
                         NewGamePage.Instance.CollectionCardsTotalList[To - 7].RemoveAt(NewGamePage.Instance.CollectionCardsTotalList[To - 7].Count - 1);
                         NewGamePage.Instance.RefreshCollectionListsCollider(From);
+                        NewGamePage.Instance.RefreshCollectionListsCollider(To);
                     }
                     else if (From == -2 && To == -1)//洗牌区到明牌区：把明牌区顶部的牌放回洗牌区
                     {

@@ -4251,8 +4251,9 @@ namespace Assets.Scripts.Component.Page
                 return;
             }
 
-            // Same x-to-column formula as the drop code. Only tableau columns 0-6 are accepted.
-            int toColumn = (int)((localPos.x + Mathf.Abs(firstEndPos.x)) / dealcardAreaIntervalX);
+            // Same x-to-column formula as the drop code, from the first tableau slot. Only tableau
+            // columns 0-6 are accepted.
+            int toColumn = (int)((localPos.x + Mathf.Abs(dealCardsPosition.x)) / dealcardAreaIntervalX);
 
             if (toColumn > 6 || toColumn < 0)
             {
