@@ -47,8 +47,8 @@ public class FBAdHelper : MonoBehaviour
 
 
     /// <summary>
-    /// Each call disposes the last ad, builds a new one and overwrites the pending callback. With autoShow set, the ad is
-    /// shown on the first frame after it loads.
+    /// Each call disposes the last ad, builds a new one and overwrites the pending callback. With
+    /// autoShow set, the ad is shown on the first frame after it loads.
     /// </summary>
     public void LoadAd(bool autoShow, Action<bool> callback)
     {
