@@ -808,8 +808,7 @@ namespace Assets.Scripts.Component.Page
             else
             {
                 // With an empty stock the board may already be won, or solvable by auto-collect.
-                var autotip = CheckIsWin();
-                if(!autotip)
+                if(!CheckIsWin())
                     CheckCanAutoCollect();
             }
 
@@ -1860,8 +1859,7 @@ namespace Assets.Scripts.Component.Page
                 {
                     RefreshOpenListToResetSite();
                 }
-                var autotip = CheckIsWin();
-                if (!autotip && washedCardsList.Count <= 0)
+                if (!CheckIsWin() && washedCardsList.Count <= 0)
                     CheckCanAutoCollect();
             }
 
@@ -2113,8 +2111,7 @@ namespace Assets.Scripts.Component.Page
             {
                 // A quick parity and colour test that some card in the selection could continue
                 // the target column. The exact rank is found below.
-                bool bl = BelongToTheSameListPattern(DealCardsTotalList[index][DealCardsTotalList[index].Count - 1], SelectedCardsList[0]);
-                if (bl)
+                if (BelongToTheSameListPattern(DealCardsTotalList[index][DealCardsTotalList[index].Count - 1], SelectedCardsList[0]))
                 {
                     PokerCard pokerCard = DealCardsTotalList[index][DealCardsTotalList[index].Count - 1];
                     int storageCardCount = DealCardsTotalList[index].Count;
@@ -3443,8 +3440,7 @@ namespace Assets.Scripts.Component.Page
         {
             if (QuitPanel.Instance == null)
             {
-                GameObject gameObject = Instantiate(Resources.Load("Prefabs/QuitPanel")) as GameObject;
-                gameObject.transform.SetParent(UIParent);
+                (Instantiate(Resources.Load("Prefabs/QuitPanel")) as GameObject).transform.SetParent(UIParent);
             }
             QuitPanel.Instance.Show();
         }
@@ -5109,8 +5105,7 @@ namespace Assets.Scripts.Component.Page
                             if (!CommonSetting.Instance.RefreshCollectSite || !CommonSetting.Instance.UpdateSite)
                             {
                                 Vector3 endposition = firstEndPos;
-                                int index = i;
-                                switch (index)
+                                switch (i)
                                 {
                                     case 10:
                                         endposition = secondEndPos;
@@ -5325,8 +5320,7 @@ namespace Assets.Scripts.Component.Page
         {
             // Indexes below the colour table use a plain tinted background. Higher indexes load a
             // picture, with an _h variant for landscape.
-            bool flag = CommonSetting.Instance.Background < GameConfig.BackgroundColor.Length;
-            if (!flag)
+            if (CommonSetting.Instance.Background >= GameConfig.BackgroundColor.Length)
             {
                 string backgroundpath = String.Format("background_{0}", CommonSetting.Instance.Background);
                 if (DeviceChange.orientation >= 3) backgroundpath += "_h";
@@ -5610,8 +5604,7 @@ namespace Assets.Scripts.Component.Page
                                 {
                                     // Hints animate clones under CheckStorageTransform, so the
                                     // real cards never move.
-                                    GameObject gameObject = Instantiate<GameObject>(washedCardsList[washedCardsList.Count - 1].gameObject);
-                                    PokerCard tempCard = gameObject.GetComponent<PokerCard>();
+                                    PokerCard tempCard = Instantiate<GameObject>(washedCardsList[washedCardsList.Count - 1].gameObject).GetComponent<PokerCard>();
                                     tempCard.HintInit(CheckStorageTransform, washedCardsList[washedCardsList.Count - 1].mTransform.localPosition, Vector3.one, true);
                                     tempCard.HintShow(vector, 0.5f, 0f);
                                 }
@@ -5626,8 +5619,7 @@ namespace Assets.Scripts.Component.Page
                         {
                             if (OpenCardsList.Count > 0)
                             {
-                                GameObject gameObject = Instantiate<GameObject>(OpenCardsList[OpenCardsList.Count - 1].gameObject);
-                                PokerCard tempCard = gameObject.GetComponent<PokerCard>();
+                                PokerCard tempCard = Instantiate<GameObject>(OpenCardsList[OpenCardsList.Count - 1].gameObject).GetComponent<PokerCard>();
                                 tempCard.HintInit(CheckStorageTransform, OpenCardsList[OpenCardsList.Count - 1].mTransform.localPosition, Vector3.one, true);
                                 if (HintObjList[currentHint].To > 6)
                                 {
@@ -5666,8 +5658,7 @@ namespace Assets.Scripts.Component.Page
                             }
                             if (HintObjList[currentHint].LastCard)
                             {
-                                GameObject gameObject = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][DealCardsTotalList[HintObjList[currentHint].From].Count - 1].gameObject);
-                                PokerCard tempCard = gameObject.GetComponent<PokerCard>();
+                                PokerCard tempCard = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][DealCardsTotalList[HintObjList[currentHint].From].Count - 1].gameObject).GetComponent<PokerCard>();
                                 tempCard.HintInit(CheckStorageTransform, DealCardsTotalList[HintObjList[currentHint].From][DealCardsTotalList[HintObjList[currentHint].From].Count - 1].mTransform.localPosition, Vector3.one, true);
                                 tempCard.HintShow(vector, 0.5f, 0f);
                             }
@@ -5680,8 +5671,7 @@ namespace Assets.Scripts.Component.Page
                                 {
                                     if (!DealCardsTotalList[HintObjList[currentHint].From][i].IsBack)
                                     {
-                                        GameObject gameObject = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][i].gameObject);
-                                        PokerCard tempCard = gameObject.GetComponent<PokerCard>();
+                                        PokerCard tempCard = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][i].gameObject).GetComponent<PokerCard>();
 
                                         if (tempPCard != null)
                                         {
