@@ -4212,7 +4212,7 @@ namespace Assets.Scripts.Component.Page
                 {
                     for (int j = 0; j < 3; j++)
                     {
-                        this.OpenCardsList[this.OpenCardsList.Count - 3 + j].TargetPosition = new Vector3(this.openCardPos.x + this.opencardAreaIntervalX * (float)j - this.opencardAreaIntervalX, this.openCardPos.y);
+                        this.OpenCardsList[this.OpenCardsList.Count - 3 + j].TargetPosition = new Vector3(this.openCardPos.x + this.opencardAreaIntervalX * j - this.opencardAreaIntervalX, this.openCardPos.y);
                     }
                 }
                 else if (OpenCardsList.Count == 2)
@@ -5421,7 +5421,7 @@ namespace Assets.Scripts.Component.Page
             }
             else if (OpenCardsList.Count == 1)
             {
-                OpenCardsList[0].mTransform.localPosition = openCardPos - new Vector3((opencardAreaIntervalX), 0f, 0f);
+                OpenCardsList[0].mTransform.localPosition = openCardPos - new Vector3(opencardAreaIntervalX, 0f, 0f);
                 OpenCardsList[0].CurentPosition = OpenCardsList[0].mTransform.localPosition;
             }
 
