@@ -1279,10 +1279,10 @@ namespace Assets.Scripts.Component.Page
                 {
                     
                     // -1 selects from the top of the column. Only face-up cards are taken.
-                    int Index = selectIndex == -1 ? 0 : selectIndex;
+                    int startIndex = selectIndex == -1 ? 0 : selectIndex;
                     int firstIndex = -1;
 
-                    for (int i = Index; i < DealCardsTotalList[SelectedCardColumn].Count; i++)
+                    for (int i = startIndex; i < DealCardsTotalList[SelectedCardColumn].Count; i++)
                     {
                         if (!DealCardsTotalList[SelectedCardColumn][i].IsBack)
                         {
@@ -1503,7 +1503,7 @@ namespace Assets.Scripts.Component.Page
                     /// 1. y 轴要在一定高度以下
                     /// 2.优先检测那个组合区的碰撞状态可用，
                     int sindex = targetY > checkCollectAreaY ? 7 : 0;
-                    for (int index = targetY > checkCollectAreaY ? 11 : 7; sindex < index; sindex++)
+                    for (int endIndex = targetY > checkCollectAreaY ? 11 : 7; sindex < endIndex; sindex++)
                     {
                         if (sindex == selectColumn)
                             continue;
@@ -2412,20 +2412,20 @@ namespace Assets.Scripts.Component.Page
                     poker.CurrentDepth = 500;
                     poker.CardColumn = toColumn;
 
-                    float len = 0.15f;
+                    float moveTime = 0.15f;
 
                     if (columnIndex != -1)
                     {
                         // 0.15 s for nearby columns and 0.2 s for far ones or from the waste.
-                        len = Mathf.Abs(toColumn - 7 - columnIndex) <= 3 ? 0.15f : 0.2f;
+                        moveTime = Mathf.Abs(toColumn - 7 - columnIndex) <= 3 ? 0.15f : 0.2f;
                     }
                     else
                     {
-                        len = 0.2f;
+                        moveTime = 0.2f;
                     }
 
                     // Depth is the previous top card plus 5, so the new card draws on top.
-                    poker.MoveTo(targetPosition, poker2.CurrentDepth + 5, len, 0f, true);
+                    poker.MoveTo(targetPosition, poker2.CurrentDepth + 5, moveTime, 0f, true);
                     CollectionCardsTotalList[toColumn - 7].Add(poker);
                     SelectedCardsList.RemoveAt(SelectedCardsList.Count - 1);
                 }
@@ -2442,16 +2442,16 @@ namespace Assets.Scripts.Component.Page
                 poker.DragOrNot = false;
                 poker.CurrentDepth = 500;
                 poker.CardColumn = toColumn;
-                float len = 0.15f;
+                float moveTime = 0.15f;
                 if (columnIndex != -1)
                 {
-                    len = Mathf.Abs(toColumn - 7 - columnIndex) <= 3 ? 0.15f : 0.2f;
+                    moveTime = Mathf.Abs(toColumn - 7 - columnIndex) <= 3 ? 0.15f : 0.2f;
                 }
                 else
                 {
-                    len = 0.2f;
+                    moveTime = 0.2f;
                 }
-                poker.MoveTo(targetPosition, 5, len, 0f, true);
+                poker.MoveTo(targetPosition, 5, moveTime, 0f, true);
                 CollectionCardsTotalList[toColumn - 7].Add(poker);
                 SelectedCardsList.RemoveAt(SelectedCardsList.Count - 1);
             }
@@ -2931,9 +2931,9 @@ namespace Assets.Scripts.Component.Page
                 Vector3 targetPosition = EndPositionGet(columnIndex);
                 // Flight time is 0.15 s when the foundation index is within 3 of the source index,
                 // and 0.2 s otherwise.
-                float t1 = Mathf.Abs(columnIndex - column) <= 3 ? 0.15f : 0.2f;
+                float moveTime = Mathf.Abs(columnIndex - column) <= 3 ? 0.15f : 0.2f;
                 poker.CardColumn = columnIndex + 7;
-                poker.MoveTo(targetPosition, endPostionIndex, t1, 0f, true);
+                poker.MoveTo(targetPosition, endPostionIndex, moveTime, 0f, true);
                 poker.mTransform.SetParent(SelectListStorageTransform);
                 CollectionCardsTotalList[columnIndex].Add(poker);
                 if (column == -1)
@@ -4199,12 +4199,12 @@ namespace Assets.Scripts.Component.Page
         {
             if (OpenCardsList.Count > 0)
             {
-                Vector3 position1 = this.openCardPos - new Vector3(this.opencardAreaIntervalX, 0f, 0f);
+                Vector3 stackedPosition = this.openCardPos - new Vector3(this.opencardAreaIntervalX, 0f, 0f);
                 for (int i = 0; i < OpenCardsList.Count; i++)
                 {
-                    if (OpenCardsList[i].CurentPosition != position1)
+                    if (OpenCardsList[i].CurentPosition != stackedPosition)
                     {
-                        OpenCardsList[i].TargetPosition = position1;
+                        OpenCardsList[i].TargetPosition = stackedPosition;
                         OpenCardsList[i].CurentPosition = OpenCardsList[i].TargetPosition; 
                     }
                 }
@@ -4479,8 +4479,8 @@ namespace Assets.Scripts.Component.Page
 
             if (PokerCardsForRestartForCheckAuto.Count < 4)
             {
-                int tempint = 4 - PokerCardsForRestartForCheckAuto.Count;
-                for (int i = 0; i < tempint; i++)
+                int missingCount = 4 - PokerCardsForRestartForCheckAuto.Count;
+                for (int i = 0; i < missingCount; i++)
                 {
                     PokerCardsForRestartForCheckAuto.Add(new PokerCardsForRestart());
                 }
@@ -5037,8 +5037,8 @@ namespace Assets.Scripts.Component.Page
                 {
                     if (GameData.Instance.PokerCardOptionsLists[i].Count > 0)
                     {
-                        int tempInt01 = 0;
-                        int tempInt02 = 0;
+                        int faceUpCount = 0;
+                        int faceDownCount = 0;
 
                         for (int j = 0; j < GameData.Instance.PokerCardOptionsLists[i].Count; j++)
                         {
@@ -5051,24 +5051,24 @@ namespace Assets.Scripts.Component.Page
 
                             if (!poker.IsBack)
                             {
-                                tempInt01++;
+                                faceUpCount++;
                             }
                             else
                             {
-                                tempInt02++;
+                                faceDownCount++;
                             }
 
                             // Tableau y is rebuilt from face states, not saved positions:
                             // face-down cards are 10 apart, and the first face-up card also uses
                             // 10. With 3 face-down cards, card 3 lands at y - 30 and card 4 at y -
                             // 10 * 3 - 40 * 1 = y - 70.
-                            if (tempInt01 <= 1)
+                            if (faceUpCount <= 1)
                             {
                                 poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * j);
                             }
                             else
                             {
-                                poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * tempInt02 - dealcardAreaIntervalY * (j-tempInt02));
+                                poker.TargetPosition = new Vector3(dealCardsPosition.x + dealcardAreaIntervalX * (i - 2), dealCardsPosition.y - dealcardAreaBackIntervalY * faceDownCount - dealcardAreaIntervalY * (j-faceDownCount));
                             }
                             
                             poker.CurentPosition = poker.TargetPosition;
@@ -5436,18 +5436,18 @@ namespace Assets.Scripts.Component.Page
             {
                 if (DealCardsTotalList[i].Count > 0)
                 {
-                    Vector3 dpos004 = dealcardbgground[i].transform.localPosition;
+                    Vector3 slotPosition = dealcardbgground[i].transform.localPosition;
                     // Shifts a whole column by the offset of its first card, which keeps the
                     // existing spacing.
-                    if (DealCardsTotalList[i][0].mTransform.localPosition != dpos004)
+                    if (DealCardsTotalList[i][0].mTransform.localPosition != slotPosition)
                     {
-                        Vector3 dpos003 = dpos004 - DealCardsTotalList[i][0].mTransform.localPosition;
-                        DealCardsTotalList[i][0].mTransform.localPosition = dpos004;
+                        Vector3 columnShift = slotPosition - DealCardsTotalList[i][0].mTransform.localPosition;
+                        DealCardsTotalList[i][0].mTransform.localPosition = slotPosition;
                         DealCardsTotalList[i][0].CurentPosition = DealCardsTotalList[i][0].mTransform.localPosition;
                         DealCardsTotalList[i][0].TargetPosition = DealCardsTotalList[i][0].CurentPosition;
                         for (int j = 1; j < DealCardsTotalList[i].Count; j++)
                         {
-                            DealCardsTotalList[i][j].mTransform.localPosition += dpos003;
+                            DealCardsTotalList[i][j].mTransform.localPosition += columnShift;
                             DealCardsTotalList[i][j].CurentPosition = DealCardsTotalList[i][j].mTransform.localPosition;
                             DealCardsTotalList[i][j].TargetPosition = DealCardsTotalList[i][j].CurentPosition;
                         }
@@ -5583,22 +5583,22 @@ namespace Assets.Scripts.Component.Page
                     HintDescText.text = LanguageService.Instance.GetFromFile("UI", "Play.HintDesc", string.Empty, currentHint + 1, HintObjList.Count);
                     if (currentHint < HintObjList.Count)
                     {
-                        Vector3 vector = Vector3.zero;
+                        Vector3 hintTarget = Vector3.zero;
                         if (HintObjList[currentHint].From == -2)
                         {
                             if (HintObjList[currentHint].To == -1)
                             {
                                 if (OpenCardsList.Count == 0)
                                 {
-                                    vector = openCardPos - new Vector3(opencardAreaIntervalX, 0f, 0f);
+                                    hintTarget = openCardPos - new Vector3(opencardAreaIntervalX, 0f, 0f);
                                 }
                                 else if (OpenCardsList.Count == 1)
                                 {
-                                    vector = openCardPos;
+                                    hintTarget = openCardPos;
                                 }
                                 else if (OpenCardsList.Count >= 2)
                                 {
-                                    vector = openCardPos + new Vector3(opencardAreaIntervalX, 0f, 0f);
+                                    hintTarget = openCardPos + new Vector3(opencardAreaIntervalX, 0f, 0f);
                                 }
                                 if (washedCardsList.Count > 0)
                                 {
@@ -5606,7 +5606,7 @@ namespace Assets.Scripts.Component.Page
                                     // real cards never move.
                                     PokerCard tempCard = Instantiate<GameObject>(washedCardsList[washedCardsList.Count - 1].gameObject).GetComponent<PokerCard>();
                                     tempCard.HintInit(CheckStorageTransform, washedCardsList[washedCardsList.Count - 1].mTransform.localPosition, Vector3.one, true);
-                                    tempCard.HintShow(vector, 0.5f, 0f);
+                                    tempCard.HintShow(hintTarget, 0.5f, 0f);
                                 }
                             }
                             else if (HintObjList[currentHint].To == -3)
@@ -5623,49 +5623,49 @@ namespace Assets.Scripts.Component.Page
                                 tempCard.HintInit(CheckStorageTransform, OpenCardsList[OpenCardsList.Count - 1].mTransform.localPosition, Vector3.one, true);
                                 if (HintObjList[currentHint].To > 6)
                                 {
-                                    vector = cardCollectionbgground[HintObjList[currentHint].To - 7].transform.localPosition;
+                                    hintTarget = cardCollectionbgground[HintObjList[currentHint].To - 7].transform.localPosition;
                                 }
                                 else if (HintObjList[currentHint].To > -1 && HintObjList[currentHint].To < 7)
                                 {
                                     if (DealCardsTotalList[HintObjList[currentHint].To].Count <= 0)
                                     {
-                                        vector = dealcardbgground[HintObjList[currentHint].To].transform.localPosition;
+                                        hintTarget = dealcardbgground[HintObjList[currentHint].To].transform.localPosition;
                                     }
                                     else
                                     {
-                                        vector = DealCardsTotalList[HintObjList[currentHint].To][DealCardsTotalList[HintObjList[currentHint].To].Count - 1].mTransform.localPosition - new Vector3(0f, dealcardAreaIntervalY, 0f);
+                                        hintTarget = DealCardsTotalList[HintObjList[currentHint].To][DealCardsTotalList[HintObjList[currentHint].To].Count - 1].mTransform.localPosition - new Vector3(0f, dealcardAreaIntervalY, 0f);
                                     }
                                 }
-                                tempCard.HintShow(vector, 0.5f, 0f);
+                                tempCard.HintShow(hintTarget, 0.5f, 0f);
                             }
                         }
                         else if (HintObjList[currentHint].From > -1 && HintObjList[currentHint].From < 7)
                         {
                             if (HintObjList[currentHint].To > 6)
                             {
-                                vector = cardCollectionbgground[HintObjList[currentHint].To - 7].transform.localPosition;
+                                hintTarget = cardCollectionbgground[HintObjList[currentHint].To - 7].transform.localPosition;
                             }
                             else if (HintObjList[currentHint].To > -1 && HintObjList[currentHint].To < 7)
                             {
                                 if (DealCardsTotalList[HintObjList[currentHint].To].Count <= 0)
                                 {
-                                    vector = dealcardbgground[HintObjList[currentHint].To].transform.localPosition;
+                                    hintTarget = dealcardbgground[HintObjList[currentHint].To].transform.localPosition;
                                 }
                                 else
                                 {
-                                    vector = DealCardsTotalList[HintObjList[currentHint].To][DealCardsTotalList[HintObjList[currentHint].To].Count - 1].mTransform.localPosition - new Vector3(0f, dealcardAreaIntervalY, 0f);
+                                    hintTarget = DealCardsTotalList[HintObjList[currentHint].To][DealCardsTotalList[HintObjList[currentHint].To].Count - 1].mTransform.localPosition - new Vector3(0f, dealcardAreaIntervalY, 0f);
                                 }
                             }
                             if (HintObjList[currentHint].LastCard)
                             {
                                 PokerCard tempCard = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][DealCardsTotalList[HintObjList[currentHint].From].Count - 1].gameObject).GetComponent<PokerCard>();
                                 tempCard.HintInit(CheckStorageTransform, DealCardsTotalList[HintObjList[currentHint].From][DealCardsTotalList[HintObjList[currentHint].From].Count - 1].mTransform.localPosition, Vector3.one, true);
-                                tempCard.HintShow(vector, 0.5f, 0f);
+                                tempCard.HintShow(hintTarget, 0.5f, 0f);
                             }
                             else
                             {
-                                PokerCard tempPCard = null;
-                                int tempInt = 0;
+                                PokerCard runHeadCard = null;
+                                int runHeadIndex = 0;
 
                                 for (int i = 0; i < DealCardsTotalList[HintObjList[currentHint].From].Count; i++)
                                 {
@@ -5673,21 +5673,21 @@ namespace Assets.Scripts.Component.Page
                                     {
                                         PokerCard tempCard = Instantiate<GameObject>(DealCardsTotalList[HintObjList[currentHint].From][i].gameObject).GetComponent<PokerCard>();
 
-                                        if (tempPCard != null)
+                                        if (runHeadCard != null)
                                         {
                                             // Cards below the run's head are attached to the first
                                             // clone, 40 units apart, so the whole run flies
                                             // together.
-                                            tempCard.HintInit(tempPCard.mTransform, new Vector3(0f, -dealcardAreaIntervalY * (i - tempInt), 0f), Vector3.one, false);
+                                            tempCard.HintInit(runHeadCard.mTransform, new Vector3(0f, -dealcardAreaIntervalY * (i - runHeadIndex), 0f), Vector3.one, false);
                                         }
                                         else
                                         {
                                             tempCard.HintInit(CheckStorageTransform, DealCardsTotalList[HintObjList[currentHint].From][i].mTransform.localPosition, Vector3.one, true);
                                         }
-                                        if (tempPCard == null)
+                                        if (runHeadCard == null)
                                         {
-                                            tempPCard = tempCard;
-                                            tempInt = i;
+                                            runHeadCard = tempCard;
+                                            runHeadIndex = i;
                                         }
                                         else
                                         {
@@ -5696,9 +5696,9 @@ namespace Assets.Scripts.Component.Page
                                     }
                                 }
 
-                                if (tempPCard != null)
+                                if (runHeadCard != null)
                                 {
-                                    tempPCard.HintShow(vector, 0.5f, 0f);
+                                    runHeadCard.HintShow(hintTarget, 0.5f, 0f);
                                 }
                             }
                         }
