@@ -2894,7 +2894,7 @@ namespace Assets.Scripts.Component.Page
             }
 
             int columnIndex = -1;
-            int endPostionIndex = 5;
+            int targetDepth = 5;
 
             if (poker.CardNumber == 1 && !poker.IsBack)
             {
@@ -2918,7 +2918,7 @@ namespace Assets.Scripts.Component.Page
                         {
                             columnIndex = index;
                             // The depth for the new top is count * 5 + 5.
-                            endPostionIndex = (CollectionCardsTotalList[index].Count * 5 + 5);
+                            targetDepth = (CollectionCardsTotalList[index].Count * 5 + 5);
                             break;
                         }
                     }
@@ -2933,7 +2933,7 @@ namespace Assets.Scripts.Component.Page
                 // and 0.2 s otherwise.
                 float moveTime = Mathf.Abs(columnIndex - column) <= 3 ? 0.15f : 0.2f;
                 poker.CardColumn = columnIndex + 7;
-                poker.MoveTo(targetPosition, endPostionIndex, moveTime, 0f, true);
+                poker.MoveTo(targetPosition, targetDepth, moveTime, 0f, true);
                 poker.mTransform.SetParent(SelectListStorageTransform);
                 CollectionCardsTotalList[columnIndex].Add(poker);
                 if (column == -1)
@@ -4507,7 +4507,7 @@ namespace Assets.Scripts.Component.Page
                 }
             }
 
-            bool breakIt = true;
+            bool anyPlaced = true;
             int openCardIndex = OpenCardsList.Count - 1;
             int[] dealCardIndex = new int[7];
             for (int i = 0; i < DealCardsTotalList.Count; i++)
@@ -4516,9 +4516,9 @@ namespace Assets.Scripts.Component.Page
             }
 
             // Repeats while any card was placed, because each placement can free another.
-            while (breakIt)
+            while (anyPlaced)
             {
-                breakIt = false;
+                anyPlaced = false;
 
                 if (OpenCardsList.Count > 0 && openCardIndex >= 0 && OpenCardsList.Count > openCardIndex)
                 {
@@ -4529,7 +4529,7 @@ namespace Assets.Scripts.Component.Page
                             if (OpenCardsList[openCardIndex].CardNumber == PokerCardsForRestartForCheckAuto[i].CardNumber + 1 && OpenCardsList[openCardIndex].CardSuit == PokerCardsForRestartForCheckAuto[i].CardSuit)
                             {
                                 PokerCardsForRestartForCheckAuto[i].CardNumber = PokerCardsForRestartForCheckAuto[i].CardNumber + 1;
-                                breakIt = true;
+                                anyPlaced = true;
                                 break;
                             }
                         }
@@ -4539,14 +4539,14 @@ namespace Assets.Scripts.Component.Page
                             {
                                 PokerCardsForRestartForCheckAuto[i].CardNumber = 1;
                                 PokerCardsForRestartForCheckAuto[i].CardSuit = OpenCardsList[openCardIndex].CardSuit;
-                                breakIt = true;
+                                anyPlaced = true;
                                 break;
                             }
 
                         }
                     }
 
-                    if (breakIt)
+                    if (anyPlaced)
                         openCardIndex--;
                 }
 
@@ -4554,7 +4554,7 @@ namespace Assets.Scripts.Component.Page
                 {
                     if (DealCardsTotalList[i].Count > 0 && dealCardIndex[i] >= 0 && DealCardsTotalList[i].Count > dealCardIndex[i])
                     {
-                        bool flag = false;
+                        bool placed = false;
                         for (int j = 0; j < PokerCardsForRestartForCheckAuto.Count; j++)
                         {
                             if (PokerCardsForRestartForCheckAuto[j].CardNumber != -1)
@@ -4562,8 +4562,8 @@ namespace Assets.Scripts.Component.Page
                                 if (DealCardsTotalList[i][dealCardIndex[i]].CardNumber == PokerCardsForRestartForCheckAuto[j].CardNumber + 1 && DealCardsTotalList[i][dealCardIndex[i]].CardSuit == PokerCardsForRestartForCheckAuto[j].CardSuit)
                                 {
                                     PokerCardsForRestartForCheckAuto[j].CardNumber = PokerCardsForRestartForCheckAuto[j].CardNumber + 1;
-                                    breakIt = true;
-                                    flag = true;
+                                    anyPlaced = true;
+                                    placed = true;
                                     break;
                                 }
                             }
@@ -4573,15 +4573,15 @@ namespace Assets.Scripts.Component.Page
                                 {
                                     PokerCardsForRestartForCheckAuto[j].CardNumber = 1;
                                     PokerCardsForRestartForCheckAuto[j].CardSuit = DealCardsTotalList[i][dealCardIndex[i]].CardSuit;
-                                    breakIt = true;
-                                    flag = true;
+                                    anyPlaced = true;
+                                    placed = true;
                                     break;
                                 }
                             }
 
                         }
 
-                        if (flag)
+                        if (placed)
                             dealCardIndex[i] = dealCardIndex[i] - 1;
                     }
                 }
