@@ -5,12 +5,12 @@ namespace Assets.Scripts.Util {
     public static class BezierHelper {
 
         //Bezier Parameter
-        public static float AAA(int n, int m, float t) {
+        public static float Bernstein(int n, int m, float t) {
             // Bernstein term C(m,n)·t^n·(1-t)^(m-n); n=1, m=2, t=0.5 gives 2·0.5·0.5 = 0.5.
-            return (float)(BBB(n, m) * System.Math.Pow(t, n) * System.Math.Pow(1 - t, m - n));
+            return (float)(Binomial(n, m) * System.Math.Pow(t, n) * System.Math.Pow(1 - t, m - n));
         }
 
-        private static int BBB(int n, int m) {
+        private static int Binomial(int n, int m) {
             int a = 1, b = 1;
             for (int i = 0; i < n; i++) {
                 a *= (m - i);
@@ -22,7 +22,7 @@ namespace Assets.Scripts.Util {
         public static Vector2 Bezier(this List<Vector2> Vector2s, float t) {
             Vector2 News = Vector2.zero;
             for (int i = 0; i < Vector2s.Count; i++) {
-                News += AAA(i, Vector2s.Count - 1, t) * Vector2s[i];
+                News += Bernstein(i, Vector2s.Count - 1, t) * Vector2s[i];
             }
             return News;
         }
