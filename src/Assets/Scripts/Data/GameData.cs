@@ -26,8 +26,7 @@ namespace Assets.Scripts.Data
                     {
                         try
                         {
-                            var obj = Security.Decrypt(str);
-                            _instance = Assets.Game.Util.SerializerHelper.Deserialize(typeof(GameData), obj) as GameData;
+                            _instance = Assets.Game.Util.SerializerHelper.Deserialize(typeof(GameData), Security.Decrypt(str)) as GameData;
 
                             // PokerCardsListForRestart is XmlIgnore, so it is rebuilt here from
                             // its flattened string form. Entries are split on '_' and each one
@@ -269,7 +268,7 @@ namespace Assets.Scripts.Data
             pockerCard.Id = int.Parse(pockers[0]);
             // Enum.Parse accepts a suit name or its number, so both the numeric form written by
             // ToString() and older name forms parse.
-            pockerCard.CardSuit = (Suit)(int)Enum.Parse(typeof(Suit), pockers[1]);
+            pockerCard.CardSuit = (Suit)Enum.Parse(typeof(Suit), pockers[1]);
             pockerCard.CardNumber = int.Parse(pockers[2]);
             pockerCard.CardColumn = int.Parse(pockers[3]);
             pockerCard.Isback = bool.Parse(pockers[4]);
@@ -305,7 +304,7 @@ namespace Assets.Scripts.Data
             var pockers = cardString.Split('|');
 
             pockerCard.CardNumber = int.Parse(pockers[0]);
-            pockerCard.CardSuit = (Suit)(int)Enum.Parse(typeof(Suit), pockers[1]);
+            pockerCard.CardSuit = (Suit)Enum.Parse(typeof(Suit), pockers[1]);
             return pockerCard;
         }
     }
