@@ -151,10 +151,10 @@ namespace Assets.Scripts.Data
                             _instance.MonthDailyInfoDic = new Dictionary<string, int>();
                             if (!string.IsNullOrEmpty(_instance.DayDailyChallengeInfo))
 							{
-								string[] array = _instance.DayDailyChallengeInfo.Split('|');
-								for (int i = 0; i < array.Length; i++)
+								string[] dayEntries = _instance.DayDailyChallengeInfo.Split('|');
+								for (int i = 0; i < dayEntries.Length; i++)
 								{
-									string[] sub = array[i].Split('_');
+									string[] sub = dayEntries[i].Split('_');
 									// A duplicate key or a part without '_' throws here, which is
 									// caught below; any entries already added are dropped when the
 									// instance is reset.
@@ -163,10 +163,10 @@ namespace Assets.Scripts.Data
 							}
 							if (!string.IsNullOrEmpty(_instance.MonthDailyChallengeInfo))
 							{
-								string[] array2 = _instance.MonthDailyChallengeInfo.Split('|');
-                                for (int j = 0; j < array2.Length; j++)
+								string[] monthEntries = _instance.MonthDailyChallengeInfo.Split('|');
+                                for (int j = 0; j < monthEntries.Length; j++)
 								{
-									string[] sub = array2[j].Split('_');
+									string[] sub = monthEntries[j].Split('_');
 									_instance.MonthDailyInfoDic.Add(sub[0], int.Parse(sub[1]));
 								}
 							}
