@@ -475,14 +475,14 @@ namespace Assets.Scripts.Component.Element
         /// </summary>
         public static StepAction StringToStepAction(string stepstring)
         {
-            StepAction saxe = new StepAction();
+            StepAction stepAction = new StepAction();
             string[] strarray = stepstring.Split('_');
-            saxe.From = int.Parse(strarray[0]);
-            saxe.To = int.Parse(strarray[1]);
-            saxe.CardCount = int.Parse(strarray[2]);
-            saxe.PreCardIsBack = bool.Parse(strarray[3]);
-            saxe.IsResetWashedList = bool.Parse(strarray[4]);
-            return saxe;
+            stepAction.From = int.Parse(strarray[0]);
+            stepAction.To = int.Parse(strarray[1]);
+            stepAction.CardCount = int.Parse(strarray[2]);
+            stepAction.PreCardIsBack = bool.Parse(strarray[3]);
+            stepAction.IsResetWashedList = bool.Parse(strarray[4]);
+            return stepAction;
         }
     }
 }
