@@ -285,10 +285,10 @@ namespace Assets.Scripts.Component.Element
         /// <summary>
         /// 设置牌背面
         /// </summary>
-        /// <param name="cardBackSprite"></param>
-        public void SetCardBack(GamePageCardBack cardBackSprite)
+        /// <param name="cardBack"></param>
+        public void SetCardBack(GamePageCardBack cardBack)
         {
-            switch (cardBackSprite)
+            switch (cardBack)
             {
                 case GamePageCardBack.Yellow:
                     CardBackSprite.sprite = Res.SpriteGet("GameScreen", "bg_cardback_0");
@@ -414,9 +414,8 @@ namespace Assets.Scripts.Component.Element
                 .OnComplete(() =>
                 {
                     CurrentDepth = depth;
-                    Vector3 pos = targetPos;
-                    TargetPosition = pos;
-                    CurentPosition = pos;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
 
                     Content.localScale = Vector3.one;
                     ScaleSpecial.SetScaleToScale();
@@ -469,16 +468,15 @@ namespace Assets.Scripts.Component.Element
             // Finishes all running tweens on this transform first, so a new move never fights an
             // old one and their completion callbacks run right away.
             mTransform.DOKill(true);
-            bool collider2d = CardBgBoxCollider2D.enabled;
+            bool colliderEnabled = CardBgBoxCollider2D.enabled;
             // Input stays off during the move and goes back to its earlier state when the move
             // ends.
             CardBgBoxCollider2D.enabled = false;
             mTransform.DOLocalMove(targetPos, time).SetEase(Ease.OutQuad).SetDelay(delay).SetUpdate(true).OnComplete(() =>
                 {
-                    CardBgBoxCollider2D.enabled = collider2d;
-                    Vector3 pos = targetPos;
-                    TargetPosition = pos;
-                    CurentPosition = pos;
+                    CardBgBoxCollider2D.enabled = colliderEnabled;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
 
                     ScaleSpecial.SetScaleToScale();
                     // -1000 means leave the depth unchanged.
@@ -523,9 +521,8 @@ namespace Assets.Scripts.Component.Element
                 .OnComplete(() =>
                 {
                     IsBack = false;
-                    Vector3 pos = targetPos;
-                    TargetPosition = pos;
-                    CurentPosition = pos;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
 
                     Content.localScale = new Vector3(0f, 1f, 1f);
                 });
@@ -559,9 +556,8 @@ namespace Assets.Scripts.Component.Element
                 {
                     IsBack = true;
                     CurrentDepth = depth;
-                    Vector3 pos = targetPos;
-                    TargetPosition = pos;
-                    CurentPosition = pos;
+                    TargetPosition = targetPos;
+                    CurentPosition = targetPos;
                     CardBackSprite.transform.localScale = new Vector3(0f, 1f, 1f);
                 });
 
