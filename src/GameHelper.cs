@@ -101,7 +101,6 @@ public class GameHelper
     /// <returns></returns>
     public Vector2 Clamp(Vector2 value1, Vector2 min, Vector2 max)
     {
-        Vector2 vector;
         float x = value1.x;
         // Applies max first and then min, so if min is greater than max the result is min.
         x = (x > max.x) ? max.x : x;
@@ -109,9 +108,7 @@ public class GameHelper
         float y = value1.y;
         y = (y > max.y) ? max.y : y;
         y = (y < min.y) ? min.y : y;
-        vector.x = x;
-        vector.y = y;
-        return vector;
+        return new Vector2(x, y);
     }
 
     /// <summary>
