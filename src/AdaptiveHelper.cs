@@ -41,12 +41,12 @@ public class AdaptiveHelper : MonoBehaviour
             Config.ScreenHeightS = Screen.height;
 
             // Within 0.01 of 9:16 (0.5625) counts as the reference ratio, and nothing is adjusted.
-            if (Mathf.Abs(0.5625f - Config.CurrentAspect) < 0.01f)
+            if (Mathf.Abs(Config.NormalAspect - Config.CurrentAspect) < 0.01f)
             {
                 //0.1f还不够大
                 Config.SizeType = SizeType.None;
             }
-            else if (0.5625f < Config.CurrentAspect)
+            else if (Config.NormalAspect < Config.CurrentAspect)
             {
                 //宽度调高
                 Config.SizeType = SizeType.CalcWidth;
