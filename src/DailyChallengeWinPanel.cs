@@ -257,7 +257,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
         if (!PlayerData.Instance.RemvoeAd)
         {
             var playAd = false;
-            if (GameData.Instance.VunglePlayCount < 3)
+            if (GameData.Instance.VunglePlayCount < Config.VunglePlayCount)
             {
                 playAd = VungleHelper.Instance.PlayAd(string.Empty);
             }
@@ -368,7 +368,7 @@ public class DailyChallengeWinPanel : MonoBehaviour
         CrownImage.gameObject.SetActive(false);
         LandscapeCrownImage.gameObject.SetActive(false);
 
-        if (DeviceChange.orientation <= DeviceChange.DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720f, 1280f);
             PanelTransform.parent.gameObject.SetActive(true);
