@@ -58,7 +58,7 @@ public class DailyHelpPanel : MonoBehaviour
             UICanvasScaler = GetComponent<CanvasScaler>();
         }
 
-        if (DeviceChange.orientation <= DeviceChange.DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720f, 1280f);
         }

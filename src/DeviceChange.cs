@@ -9,11 +9,6 @@ using UnityEngine;
 /// </summary>
 public static class DeviceChange
 {
-    public static class DeviceOrientation
-    {
-        public const int PortraitUpsideDown = 2;
-    }
-
     public static int orientation = ReadOrientation();
 
     public static event Action OnOrientationChange;

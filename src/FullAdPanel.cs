@@ -56,7 +56,7 @@ public class FullAdPanel : MonoBehaviour
             UICanvasScaler = gameObject.GetComponent<CanvasScaler>();
         }
 
-        if (DeviceChange.orientation <= DeviceChange.DeviceOrientation.PortraitUpsideDown)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720f, 1280f);
             FullAdImage.localScale = Vector3.one;
