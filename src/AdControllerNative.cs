@@ -116,7 +116,7 @@ public class AdControllerNative : MonoBehaviour {
         }
         // Orientation values of 2 and below get the portrait layout (480x800 reference); all
         // others get landscape (800x480).
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(480, 800);
             IconAd.anchoredPosition = new Vector3(-195, -40, 0);

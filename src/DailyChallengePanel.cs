@@ -109,7 +109,7 @@ public class DailyChallengePanel : MonoBehaviour
         MaskForLandscape.SetActive(false);
         // Orientation values up to 2 use the portrait layout at 720x1280. Higher values use the
         // landscape layout at 1280x720.
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             TopTransform.localPosition = new Vector3(0, 581, 0);
