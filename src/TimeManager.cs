@@ -65,10 +65,10 @@ public class TimeManager : MonoBehaviour {
         }
     }
 
-    void TimeSynComplete(bool secc,DateTime time)
+    void TimeSynComplete(bool success,DateTime time)
     {
         SyncComplete = true;
-        if (!secc)
+        if (!success)
             return;
 
         Sync = true;
