@@ -158,7 +158,7 @@ public class TimeManager : MonoBehaviour {
             {
                 // Uses unscaled real time, so pausing or time scaling does not slow the derived
                 // clock.
-                return NetTimeNow.AddSeconds((double)(Time.realtimeSinceStartup - baseRealTime));
+                return NetTimeNow.AddSeconds(Time.realtimeSinceStartup - baseRealTime);
             }
             catch
             {
