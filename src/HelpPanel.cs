@@ -49,7 +49,7 @@ public class HelpPanel : MonoBehaviour
         }
         // Orientation values of 2 and below get the portrait layout; anything higher gets
         // landscape.
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
         }

@@ -102,7 +102,7 @@ public class MonthPanel : MonoBehaviour
         // Hide both layouts, then turn on only the one that matches the current orientation.
         Panel.gameObject.SetActive(false);
         LandscapePanelTransform.gameObject.SetActive(false);
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             Panel.gameObject.SetActive(true);

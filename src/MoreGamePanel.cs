@@ -62,7 +62,7 @@ public class MoreGamePanel : MonoBehaviour
         }
         // In portrait the content strip is wider and the close button sits closer to the center
         // than in landscape.
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             ContentRectTransform.sizeDelta = new Vector2(1260, 206);

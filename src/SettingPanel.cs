@@ -118,7 +118,7 @@ public class SettingPanel : MonoBehaviour {
         }
         // Orientation values up to 2 take the portrait layout (720x1280 with a top banner); higher
         // values take landscape with a top-left banner.
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
             ADController.Init.LoadLevelCheck(true,AdPosition.Top);

@@ -59,7 +59,7 @@ public class StatisticsPanel : MonoBehaviour
         {
             UICanvasScaler = GetComponent<CanvasScaler>();
         }
-        if (DeviceChange.orientation <= 2)
+        if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
         {
             UICanvasScaler.referenceResolution = new Vector2(720, 1280);
         }

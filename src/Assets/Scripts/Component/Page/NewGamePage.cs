@@ -542,7 +542,7 @@ namespace Assets.Scripts.Component.Page
             }
 
             // 设置底部按钮遮挡问题
-            if (DeviceChange.orientation <= 2) //原模式
+            if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown) //原模式
             {
                 UICanvasScaler.referenceResolution = new Vector2(720, 1280);
 
@@ -1498,7 +1498,7 @@ namespace Assets.Scripts.Component.Page
                 int minIndex = -1;
                 float minval = 9999;
 
-                if (DeviceChange.orientation <= 2)
+                if (DeviceChange.orientation <= (int)DeviceOrientation.PortraitUpsideDown)
                 {
                     /// 1. y 轴要在一定高度以下
                     /// 2.优先检测那个组合区的碰撞状态可用，
