@@ -97,8 +97,8 @@ namespace UnityUtilities.Android
             // 编辑器中无法调用，加判断，以免报错
             if (Application.isEditor) return default(ReturnType);
 
-            // The editor check only skips the Windows editor. On other non-Android platforms,
-            // creating the AndroidJavaClass fails.
+            // The editor check skips every editor. On other non-Android platforms, creating the
+            // AndroidJavaClass fails.
             using (AndroidJavaClass jc = new AndroidJavaClass(className))
             {
                 ReturnType result = jc.CallStatic<ReturnType>(methodName, args);
